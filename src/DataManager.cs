@@ -1,0 +1,6 @@
+using Firebase.Database;
+using UnityEngine;
+
+public class DataManager : MonoBehaviour
+{
+}
