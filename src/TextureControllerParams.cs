@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Modelmap;
 using DG.Tweening;
-using SunFollow;
+using static SunFollow;
 
 /// <summary>
 /// Asset holding one level's snapshot of a TextureController: map, starting road, material groups,

@@ -1,0 +1,140 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+// The engine's part: builds the objects the game's scene holds, with the inspector references their
+// code uses. Art is a blank placeholder. The root stays inactive while it is built, so every Awake runs
+// on activation with the references in place, as in a loaded scene.
+public class Scene
+{
+	public GameObject Root = new GameObject("Scene");
+	public GameManagerConrol Game;
+
+	public Scene(bool debugLog = true)
+	{
+		Root.SetActive(false);
+		Build(debugLog);
+		Root.SetActive(true);
+	}
+
+	public GameObject Node(string name, GameObject parent = null, bool active = true)
+	{
+		GameObject obj = new GameObject(name);
+		obj.transform.SetParent((parent ?? Root).transform, false);
+		obj.SetActive(active);
+		return obj;
+	}
+
+	public T Add<T>(string name, GameObject parent = null, bool active = true) where T : Component
+	{
+		return Node(name, parent, active).AddComponent<T>();
+	}
+
+	public Text Text(string name, GameObject parent)
+	{
+		return Add<Text>(name, parent);
+	}
+
+	GameObject[] Nodes(string name, int count, GameObject parent)
+	{
+		GameObject[] list = new GameObject[count];
+		for (int i = 0; i < count; i++)
+			list[i] = Node(name + i, parent);
+		return list;
+	}
+
+	void Build(bool debugLog)
+	{
+		GameObject camera = Node("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+
+		Add<GameDesign>("GameDesign");
+		Add<GameDesignParam>("GameDesignParam");
+		Add<PromotionConfig>("PromotionConfig");
+		Add<SaveGame>("SaveGame");
+
+		LoadingControl loading = Add<LoadingControl>("Loading");
+		loading._bar = Add<Image>("Bar", loading.gameObject);
+		loading._strPercent = Text("Percent", loading.gameObject);
+		LoadingMini loadingMini = Add<LoadingMini>("LoadingMini", null, false);
+		loadingMini._canvas = loadingMini.gameObject.AddComponent<CanvasGroup>();
+		loadingMini._canvas.alpha = 0;
+
+		Add<LocalFriendList>("LocalFriendList");
+		CoinPool coinPool = Add<CoinPool>("CoinPool");
+		coinPool._prefab = Node("Coin", coinPool.gameObject);
+		HighJumpHintPool hintPool = Add<HighJumpHintPool>("HighJumpHintPool");
+		hintPool._prefab = Node("Hint", hintPool.gameObject);
+		Add<TrophyManager>("TrophyManager");
+		Add<SegmentManager>("SegmentManager");
+		TextureManager texture = Add<TextureManager>("TextureManager");
+		texture._listSkybox = new Material[] { new Material((Shader)null), new Material((Shader)null), new Material((Shader)null) };
+		CameraControl cameraControl = camera.AddComponent<CameraControl>();
+		cameraControl._blur = Node("Blur", camera, false);
+		CloudConfig cloud = Add<CloudConfig>("Cloud");
+		cloud._listCloud = Nodes("Cloud", 3, cloud.gameObject);
+		TutorialControl tutorial = Add<TutorialControl>("Tutorial");
+		tutorial._tutorial = Node("TutorialHud", tutorial.gameObject, false);
+		Add<SoundBackGroundManager>("SoundBackGround");
+		Add<CharacterSoundPlay>("CharacterSound");
+		Add<TouchControl>("TouchControl");
+
+		MainCharacter character = Add<MainCharacter>("MainCharacter");
+		character._rigidbody = character.gameObject.AddComponent<Rigidbody>();
+		character.MainLight = Add<Light>("MainLight", character.gameObject);
+		character._shadow = Node("Shadow", character.gameObject);
+		character._listPet = Nodes("Pet", 3, character.gameObject);
+
+		GameObject canvas = Node("Canvas");
+		HudManager hudManager = Add<HudManager>("HudManager", canvas);
+		hudManager._fadeInOut = hudManager.gameObject.AddComponent<CanvasGroup>();
+		hudManager._hudPlay = Node("HudPlay", hudManager.gameObject);
+
+		HudController hud = Add<HudController>("HudController", canvas);
+		hud._fadeInOut = hud.gameObject.AddComponent<CanvasGroup>();
+		hud._opacityScreen = Add<CanvasGroup>("Opacity", hud.gameObject);
+		hud._mainMenu = Node("MainMenu", hud.gameObject, false);
+		hud._topLeft = Node("TopLeft", hud._mainMenu, false);
+		hud._topRight = Node("TopRight", hud._mainMenu, false);
+		hud._enterGame = Node("EnterGame", hud._mainMenu, false);
+		hud._midHud = Node("MidHud", hud._mainMenu, false);
+		hud._boost = Node("Boost", hud._mainMenu);
+		hud._vip14 = Add<HudDailyRewardCollect>("Vip14", hud._mainMenu, false);
+		hud._vip14._isVip14 = true;
+		hud._vip14._strTime = Text("Time", hud._vip14.gameObject);
+		hud._vip14._btCollect = Node("Collect", hud._vip14.gameObject);
+
+		HudMainMenu mainMenu = hud._mainMenu.AddComponent<HudMainMenu>();
+		mainMenu._notify = Node("Notify", hud._mainMenu);
+		mainMenu._setting = Node("Setting", hud._mainMenu, false);
+
+		MainTopHud topHud = Add<MainTopHud>("MainTopHud", canvas);
+		topHud._strCoin = Text("Coin", topHud.gameObject);
+		topHud._strStar = Text("Star", topHud.gameObject);
+		topHud._strScore = Text("Score", topHud.gameObject);
+		RelicHudObject relic = Add<RelicHudObject>("Relic", canvas);
+		relic._listTexture = Nodes("Relic", 3, relic.gameObject);
+
+		Add<Pine.Unity.IAPPurchasing>("IAPPurchasing");
+		Add<SocialController>("SocialController");
+		Add<FBController>("FBController");
+		Add<Firebase_Auth>("Firebase_Auth");
+		Add<Firebase_Data>("Firebase_Data");
+		Add<Firebase_Storage>("Firebase_Storage");
+		Add<GoogleService>("GoogleService");
+
+		CrossPromotionPopup cross = Add<CrossPromotionPopup>("CrossPromotion", canvas);
+		cross.AlphaCanvasGroup = cross.gameObject.AddComponent<CanvasGroup>();
+		cross.iconButton = Add<Image>("IconButton", canvas).gameObject;
+		cross.mainImage = Add<Image>("MainImage", cross.gameObject);
+		cross.buttonCloseImage = Add<Image>("Close", cross.gameObject);
+		cross.buttonInstallImage = Add<Image>("Install", cross.gameObject);
+		cross.defaultBannerList = new List<Sprite> { Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f)) };
+		cross.defaultIconList = new List<Sprite> { Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f)) };
+		Add<WWWHandler>("WWWHandler");
+
+		Game = Add<GameManagerConrol>("GameManager");
+		Game._debugLog = debugLog;
+	}
+}

@@ -1,0 +1,146 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class HudController : MonoBehaviour
+{
+	public static HudController Instance = null;
+
+	public enum ScreenStatus { _MAINMENU, _PLAYGAME, _DIALOG, _DANCER, _SHOP, _SCREEN_EVENT }
+	public enum TypeAppear { None, Dialog_Login, Dialog_Ask_Notify, Dialog_Unlock_Mode, Promotion }
+	public enum TypeOpenChest { _Character_LikeFB }
+
+	public Dialog _dialog;
+	public CanvasGroup _fadeInOut;
+	public CanvasGroup _opacityScreen;
+	public GameObject _mainMenu;
+	public GameObject _topLeft;
+	public GameObject _topRight;
+	public GameObject _enterGame;
+	public GameObject _midHud;
+	public GameObject _boost;
+	public HudPromo _hudDailyFlow;
+	public HudPromo _hudRetentionFlow;
+	public HudWeeklySaveOff _hudWeeklySaveOff;
+	public HudWeeklyEvent _hudWeeklyEvent;
+	public HudEventPlaying _hudEventPlaying;
+	public HudDailyRewardCollect _hudDailyRewardCollect;
+	public HudDailyRewardCollect _vip14;
+	public VarLike _varLike = new VarLike();
+
+	public bool _isPlayGame;
+	public bool _isPauseGame;
+	public bool _hasHudPlayGame;
+	public bool _isRestartGame;
+	public bool _playEvent;
+	public bool _canTouchShop = true;
+	public bool _addBuyIAP;
+	public string _ProductID;
+	public int _charTelePort = -1;
+	public PromotionConfig.Promotion _typePromo;
+	public TypeAppear _currentTypeAppear;
+
+	List<ScreenStatus> _listScreen = new List<ScreenStatus>();
+
+	void Awake()
+	{
+		Instance = this;
+	}
+
+	public void Init()
+	{
+		_listScreen.Clear();
+		_listScreen.Add(ScreenStatus._MAINMENU);
+		_mainMenu.SetActive(true);
+		_topLeft.SetActive(true);
+		_topRight.SetActive(true);
+		_enterGame.SetActive(true);
+	}
+
+	public void InitMidHud()
+	{
+		_midHud.SetActive(true);
+	}
+
+	public void SetOffBoost()
+	{
+		_boost.SetActive(false);
+	}
+
+	public void PlayOut_TopLeft()
+	{
+		_topLeft.SetActive(false);
+	}
+
+	public void PlayOut_TopRight()
+	{
+		_topRight.SetActive(false);
+	}
+
+	public void SetOut_Enter_Game()
+	{
+		_enterGame.SetActive(false);
+	}
+
+	public void SetIn_Exit_Game()
+	{
+		_enterGame.SetActive(true);
+	}
+
+	public ScreenStatus GetLastScreenStatus()
+	{
+		return _listScreen[_listScreen.Count - 1];
+	}
+
+	public bool HasScreen(ScreenStatus screen)
+	{
+		return _listScreen.Contains(screen);
+	}
+
+	public void AddScreen(ScreenStatus screen)
+	{
+		_listScreen.Add(screen);
+	}
+
+	public void RemoveLastScreen()
+	{
+		_listScreen.RemoveAt(_listScreen.Count - 1);
+	}
+
+	public void SetDoneAppear()
+	{
+		_currentTypeAppear = TypeAppear.None;
+	}
+
+	public void UpdateAppear()
+	{
+	}
+
+	public bool CheckDoneEffecctMainMenu(bool mainMenu)
+	{
+		return mainMenu == (GetLastScreenStatus() == ScreenStatus._MAINMENU);
+	}
+
+	public void OnButtonAndroidBackKey()
+	{
+	}
+
+	public void BuyIAPProduct(string productId)
+	{
+	}
+
+	public void AskPushNotification()
+	{
+	}
+
+	public void LoadOpenReward(TypeOpenChest type)
+	{
+	}
+
+	public void StartGameClick(bool selected)
+	{
+	}
+
+	public void PlayEvent()
+	{
+	}
+}

@@ -1,0 +1,51 @@
+using UnityEngine;
+
+public class HudManager : MonoBehaviour
+{
+	public static HudManager _this = null;
+
+	public CanvasGroup _fadeInOut;
+	public GameObject _hudPlay;
+	public bool hadCheckCompleteQuest;
+	public bool _canTouchSkip;
+
+	void Awake()
+	{
+		_this = this;
+	}
+
+	public void Init()
+	{
+		_hudPlay.SetActive(false);
+	}
+
+	public void ReloadFormIClound()
+	{
+		SaveGame._this.DataLoad();
+		MainTopHud.Instance.UpdateCoinScoreStar();
+	}
+
+	public void CheckCompleteQuest()
+	{
+	}
+
+	public void ReviveCharacter(bool revive)
+	{
+		SegmentManager._this.Respawn(revive);
+	}
+
+	public void SetCanTouchSkip(bool canTouch)
+	{
+		_canTouchSkip = canTouch;
+	}
+
+	public void OnButtonRestartNow()
+	{
+		HudController.Instance.StartGameClick(true);
+	}
+
+	public void OnButtonTapToMainMenu()
+	{
+		_hudPlay.SetActive(false);
+	}
+}

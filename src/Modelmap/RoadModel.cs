@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Modelmap
+{
+	public class RoadModel : MonoBehaviour
+	{
+	}
+}

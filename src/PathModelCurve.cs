@@ -1,0 +1,4 @@
+public class PathModelCurve
+{
+	public enum enumTypeTurn { None, TurnLeft, TurnRight }
+}

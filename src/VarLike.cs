@@ -1,0 +1,5 @@
+[System.Serializable]
+public class VarLike
+{
+	public int _state;
+}

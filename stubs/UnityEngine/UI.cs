@@ -1,0 +1,76 @@
+// Stand-in for Unity UI (UnityEngine.UI, UnityEngine.EventSystems.UIBehaviour, UnityEngine.Events.UnityEvent):
+// components that keep their values; nothing is drawn. A UI component gives its GameObject a RectTransform.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+
+	public class UnityEvent
+	{
+		readonly List<UnityAction> _listeners = new List<UnityAction>();
+		public void AddListener(UnityAction call) => _listeners.Add(call);
+		public void RemoveListener(UnityAction call) => _listeners.Remove(call);
+		public void RemoveAllListeners() => _listeners.Clear();
+		public void Invoke() { foreach (UnityAction a in _listeners.ToArray()) a(); }
+	}
+}
+
+namespace UnityEngine.EventSystems
+{
+	public abstract class UIBehaviour : MonoBehaviour { }
+}
+
+namespace UnityEngine.UI
+{
+	public abstract class Graphic : EventSystems.UIBehaviour
+	{
+		public virtual Color color { get; set; } = Color.white;
+		public bool raycastTarget { get; set; } = true;
+		public virtual Material material { get; set; }
+		public RectTransform rectTransform => (RectTransform)transform;
+		public virtual void SetNativeSize() { }
+	}
+
+	public abstract class MaskableGraphic : Graphic { }
+
+	public class Image : MaskableGraphic
+	{
+		public Sprite sprite { get; set; }
+		public float fillAmount { get; set; } = 1f;
+
+		// The sprite's pixel size.
+		public override void SetNativeSize()
+		{
+			if (sprite != null) rectTransform.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
+		}
+	}
+
+	public class Text : MaskableGraphic
+	{
+		public virtual string text { get; set; } = "";
+		public int fontSize { get; set; } = 14;
+	}
+
+	public class RawImage : MaskableGraphic
+	{
+		public Texture texture { get; set; }
+	}
+
+	public class Selectable : EventSystems.UIBehaviour
+	{
+		public bool interactable { get; set; } = true;
+	}
+
+	public class Button : Selectable
+	{
+		public class ButtonClickedEvent : Events.UnityEvent { }
+		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+	}
+
+	public class LayoutElement : EventSystems.UIBehaviour
+	{
+		public float preferredWidth { get; set; } = -1f;
+		public float preferredHeight { get; set; } = -1f;
+	}
+}

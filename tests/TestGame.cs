@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the game as the example does, on a fresh engine and a save folder of its own.
+public static class TestGame
+{
+	public static string NewDataPath()
+	{
+		string path = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(path);
+		return path;
+	}
+
+	public static Scene Build(bool online = false, string dataPath = null)
+	{
+		EngineLoop.Reset();
+		Application.persistentDataPath = dataPath ?? NewDataPath();
+		Application.internetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+		return new Scene(false);
+	}
+
+	public static Scene Start(bool online = false, string dataPath = null)
+	{
+		Scene scene = Build(online, dataPath);
+		EngineLoop.Step();
+		Run(() => GameManagerConrol.LoadComplete);
+		return scene;
+	}
+
+	public static void Run(Func<bool> until, int maxFrames = 3000)
+	{
+		for (int i = 0; i < maxFrames; i++)
+		{
+			if (EngineLoop.Errors.Count > 0)
+				throw EngineLoop.Errors[0];
+			if (until())
+				return;
+			EngineLoop.Step();
+		}
+		throw new TimeoutException("condition not reached in " + maxFrames + " frames");
+	}
+}
