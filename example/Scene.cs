@@ -30,6 +30,18 @@ public class Scene
 		return Node(name, parent, active).AddComponent<T>();
 	}
 
+	public RectTransform RectNode(string name, GameObject parent)
+	{
+		GameObject obj = new GameObject(name, typeof(RectTransform));
+		obj.transform.SetParent(parent.transform, false);
+		return (RectTransform)obj.transform;
+	}
+
+	public static Sprite Blank()
+	{
+		return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
+	}
+
 	public Text Text(string name, GameObject parent)
 	{
 		return Add<Text>(name, parent);
@@ -116,6 +128,9 @@ public class Scene
 		RelicHudObject relic = Add<RelicHudObject>("Relic", canvas);
 		relic._listTexture = Nodes("Relic", 3, relic.gameObject);
 
+		BuildShop(canvas, hud);
+		BuildDialog(canvas, hud);
+
 		Add<Pine.Unity.IAPPurchasing>("IAPPurchasing");
 		Add<SocialController>("SocialController");
 		Add<FBController>("FBController");
@@ -130,11 +145,79 @@ public class Scene
 		cross.mainImage = Add<Image>("MainImage", cross.gameObject);
 		cross.buttonCloseImage = Add<Image>("Close", cross.gameObject);
 		cross.buttonInstallImage = Add<Image>("Install", cross.gameObject);
-		cross.defaultBannerList = new List<Sprite> { Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f)) };
-		cross.defaultIconList = new List<Sprite> { Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f)) };
+		cross.defaultBannerList = new List<Sprite> { Blank(), Blank() };
+		cross.defaultIconList = new List<Sprite> { Blank(), Blank() };
 		Add<WWWHandler>("WWWHandler");
 
 		Game = Add<GameManagerConrol>("GameManager");
 		Game._debugLog = debugLog;
+	}
+
+	void BuildShop(GameObject canvas, HudController hud)
+	{
+		HudCharacter3dModel model = Add<HudCharacter3dModel>("Character3dModel");
+		model._listModel = Nodes("Model", 17, model.gameObject);
+		model._light = Node("Light", model.gameObject, false);
+		HudDancer dancer = Add<HudDancer>("HudDancer", canvas, false);
+		dancer._atlasAvatar = new UnityEngine.U2D.SpriteAtlas();
+		Add<HudPetShop>("HudPetShop", canvas, false);
+		HudWorld world = Add<HudWorld>("HudWorld", canvas, false);
+		world._lock = Node("Lock", world.gameObject);
+		HudShopNew shopNew = Add<HudShopNew>("HudShopNew", canvas, false);
+		shopNew._notify = Node("Notify", shopNew.gameObject);
+		Add<HudPromos>("HudPromos", canvas, false);
+	}
+
+	T Content<T>(string name, GameObject parent) where T : DialogInterface
+	{
+		T content = Add<T>(name, parent, false);
+		content._strDesc = Text("Desc", content.gameObject);
+		content._strDesc.gameObject.AddComponent<CanvasGroup>();
+		return content;
+	}
+
+	Button DialogButton(string name, GameObject parent)
+	{
+		Button button = Add<Button>(name, parent);
+		button.gameObject.AddComponent<CanvasGroup>();
+		return button;
+	}
+
+	void BuildDialog(GameObject canvas, HudController hud)
+	{
+		Dialog dialog = Add<Dialog>("Dialog", canvas, false);
+		hud._dialog = dialog;
+		dialog._canvas = Add<CanvasGroup>("DialogCanvas", canvas, false);
+		dialog._rectBox = Add<Image>("Box", dialog.gameObject).rectTransform;
+		dialog._rectBox.gameObject.AddComponent<CanvasGroup>();
+		GameObject box = dialog._rectBox.gameObject;
+		dialog._rectTitle = RectNode("Title", box);
+		dialog._strTitle = Text("Title", dialog._rectTitle.gameObject);
+		dialog._btNo = DialogButton("No", box);
+		dialog._strButtonNo = Text("Text", dialog._btNo.gameObject);
+		dialog._spriteNo = Add<Image>("Image", dialog._btNo.gameObject);
+		dialog._btYes = DialogButton("Yes", box);
+		dialog._strButtonYes = Text("Text", dialog._btYes.gameObject);
+		dialog._spriteYes = Add<Image>("Image", dialog._btYes.gameObject);
+		dialog._btOut = DialogButton("Out", box);
+		dialog._btClick = DialogButton("Stars", box);
+		for (int i = 0; i < 5; i++)
+			Add<Image>("Star" + i, dialog._btClick.gameObject).transform.localPosition = new Vector3(i * 100, 0, 0);
+		dialog._rectRateStar = RectNode("RateStar", box);
+		dialog._starLock = Blank();
+		dialog._starActive = Blank();
+		dialog._dialogNormal = Content<DialogNormal>("Normal", box);
+		dialog._dialogDiffcult = Content<DialogNormal>("Diffcult", box);
+		dialog._dialogDiffcult._icon = Add<Image>("Icon", dialog._dialogDiffcult.gameObject);
+		dialog._dialogLinkFB = Content<DialogNormal>("LinkFB", box);
+		dialog._dialogRate = Content<DialogNormal>("Rate", box);
+		dialog._dialogConvertTrpophy = Content<DialogNormal>("ConvertTrophy", box);
+		dialog._dialogConvertTrpophy._strText_1 = Text("Coin", dialog._dialogConvertTrpophy.gameObject);
+		dialog._dialogChangeMode = Content<DialogChangeMode>("ChangeMode", box);
+		dialog._dialogChangeMode._strMode = Text("Mode", dialog._dialogChangeMode.gameObject);
+		dialog._dialogOffer = Content<DialogOffer>("Offer", box);
+		dialog._dialogOffer._strTime = Text("Time", dialog._dialogOffer.gameObject);
+		dialog._dialogSellectRun = Content<DialogSellectRun>("SellectRun", box);
+		dialog._dialogSellectRun._strWorld = Text("World", dialog._dialogSellectRun.gameObject);
 	}
 }
