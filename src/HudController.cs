@@ -126,6 +126,16 @@ public class HudController : MonoBehaviour
 
 	public void BuyIAPProduct(string productId)
 	{
+		foreach (GameDesign.FileSkyDance_Shop.SheetIAP.PropertyDetail pd in GameDesign.Instance._FileSkyDance_Shop._SheetIAP._propertyDetail)
+		{
+			if (pd.Store_ID == productId)
+			{
+				SaveGame._this.dataSaveDetail.currentCoin += pd.coin;
+				SaveGame._this.dataSaveDetail._star += pd.star;
+			}
+		}
+		MainTopHud.Instance.UpdateCoin();
+		SaveGame._this.DataSave();
 	}
 
 	public void AskPushNotification()

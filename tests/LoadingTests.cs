@@ -14,7 +14,7 @@ public class LoadingTests
 		Assert.True(HudController.Instance._mainMenu.activeSelf);
 		Assert.Equal("0", MainTopHud.Instance._strCoin.text);
 		Assert.True(Pine.Unity.IAPPurchasing._this._isInitialized);
-		Assert.Equal(10, Pine.Unity.IAPPurchasing._this._listProduct.Count);
+		Assert.Equal(10, Pine.Unity.IAPPurchasing._this._storeController.products.all.Length);
 		Assert.Equal(TextureManager.WorldMap.Mars_Map, TextureManager.Instance._useMap);
 		Assert.NotNull(CrossPromotionPopup._this.mainImage.sprite);
 
