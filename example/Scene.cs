@@ -69,7 +69,7 @@ public class Scene
 		LoadingControl loading = Add<LoadingControl>("Loading");
 		loading._bar = Add<Image>("Bar", loading.gameObject);
 		loading._strPercent = Text("Percent", loading.gameObject);
-		LoadingMini loadingMini = Add<LoadingMini>("LoadingMini", null, false);
+		LoadingMini loadingMini = Add<LoadingMini>("LoadingMini");
 		loadingMini._canvas = loadingMini.gameObject.AddComponent<CanvasGroup>();
 		loadingMini._canvas.alpha = 0;
 

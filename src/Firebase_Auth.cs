@@ -1,4 +1,6 @@
 using UnityEngine;
+using Firebase.Auth;
+using Firebase.Extensions;
 
 public class Firebase_Auth : MonoBehaviour
 {
@@ -9,5 +11,20 @@ public class Firebase_Auth : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
+	}
+
+	public void Login(string accessToken)
+	{
+		_stateLogin = SocialController.StateLogin.WAITING;
+		FirebaseAuth.DefaultInstance.SignInWithCredentialAsync(FacebookAuthProvider.GetCredential(accessToken)).ContinueWithOnMainThread(task =>
+		{
+			if (task.IsFaulted)
+				_stateLogin = SocialController.StateLogin.ERROR;
+			else
+			{
+				SocialController.Instance._myInfo._Auth_ID = task.Result.UserId;
+				_stateLogin = SocialController.StateLogin.COMPLETE;
+			}
+		});
 	}
 }

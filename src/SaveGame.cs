@@ -244,7 +244,8 @@ public class SaveGame : MonoBehaviour
 			Debug.Log("SaveGame: new save");
 		}
 		FitLists();
-		DataSave();
+		if (!File.Exists(path))
+			DataSave();
 	}
 
 	void FitLists()

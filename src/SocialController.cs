@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using Facebook.Unity;
 
 public class SocialController : MonoBehaviour
 {
@@ -28,14 +29,25 @@ public class SocialController : MonoBehaviour
 
 	public void LoginFacebook()
 	{
+		_myInfo._Score = SaveGame._this.dataSaveDetail.highScore;
+		FBController.Instance.Login();
 	}
 
 	public void LoginFriebase()
 	{
+		Firebase_Auth.Instance.Login(AccessToken.CurrentAccessToken.TokenString);
 	}
 
 	public IEnumerator ProcessLoginFBInGame()
 	{
-		yield return null;
+		LoginFacebook();
+		while (FBController.Instance._stateLogin == StateLogin.WAITING)
+			yield return null;
+		if (FBController.Instance._stateLogin == StateLogin.COMPLETE)
+		{
+			SaveGame._this.dataSaveDetail._isLoginFB = true;
+			SaveGame._this.DataSave();
+		}
+		stateLogin = 0;
 	}
 }
