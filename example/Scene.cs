@@ -138,6 +138,12 @@ public class Scene
 		Add<Firebase_Data>("Firebase_Data");
 		Add<Firebase_Storage>("Firebase_Storage");
 		Add<GoogleService>("GoogleService");
+		Add<AchivementConfig>("AchivementConfig");
+		Pine.Unity.AdsManagerController ads = Add<Pine.Unity.AdsManagerController>("AdsManager");
+		ads.TapdaqAds_GC = Add<TapdaqAdsController>("TapdaqAds", ads.gameObject);
+		ads.unityAds = Add<UnityAdsController>("UnityAds", ads.gameObject);
+		TestAds testAds = Add<TestAds>("TestAds", canvas);
+		testAds.ShowMessageDialogText = Text("MessageDialog", testAds.gameObject);
 
 		CrossPromotionPopup cross = Add<CrossPromotionPopup>("CrossPromotion", canvas);
 		cross.AlphaCanvasGroup = cross.gameObject.AddComponent<CanvasGroup>();

@@ -182,6 +182,7 @@ public class GameManagerConrol : MonoBehaviour
 		{
 			Debug.unityLogger.logEnabled = false;
 		}
+		Pine.Unity.AdsManagerController.Instance.InitAds();
 		StartLoading();
 	}
 

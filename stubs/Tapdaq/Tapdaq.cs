@@ -39,6 +39,7 @@ namespace Tapdaq
 		internal static void OnRewardVideoValidated(TDVideoReward r) { if (RewardVideoValidated != null) RewardVideoValidated(r); }
 		internal static void OnAdClosed(TDAdEvent e) { if (AdClosed != null) AdClosed(e); }
 		internal static void OnAdClicked(TDAdEvent e) { if (AdClicked != null) AdClicked(e); }
+		internal static void Clear() { TapdaqConfigLoaded = null; RewardVideoValidated = null; AdClosed = null; AdClicked = null; }
 	}
 
 	public static class AdManager
@@ -87,9 +88,10 @@ namespace Tapdaq
 			if (_showing != null) TDCallbacks.OnAdClicked(_showing);
 		}
 
-		// Host API: forget ready and showing ads between tests.
+		// Host API: forget ready and showing ads and the listeners of earlier scenes between tests.
 		public static void Reset()
 		{
+			TDCallbacks.Clear();
 			_ready.Clear();
 			_showing = null;
 		}

@@ -2,8 +2,9 @@
 // A Java class answers only where a handler in Classes models it; an unmodelled class or member throws
 // AndroidJavaException, as the real bridge does. Modelled here: UnityPlayer.currentActivity, the activity's
 // getPackageManager and getPackageName, and getLaunchIntentForPackage, which gives an intent for an installed
-// package and null otherwise (a null Java return is a null object on the real bridge). Other stand-ins may add
-// classes to Classes. Installed packages: InstalledPackages, set by the host, from ANDROID_INSTALLED_PACKAGES
+// package and null otherwise (a null Java return is a null object on the real bridge), and android.app.AlertDialog$Builder,
+// whose show logs the title and message and presses the positive button on a later frame through its
+// AndroidJavaProxy listener (onClick). Other stand-ins may add classes to Classes. Installed packages: InstalledPackages, set by the host, from ANDROID_INSTALLED_PACKAGES
 // (comma-separated) by default.
 using System;
 using System.Collections.Generic;
@@ -37,7 +38,22 @@ namespace UnityEngine
 			{ "android.content.pm.PackageManager", (self, member, args) =>
 				member != "getLaunchIntentForPackage" ? Missing(self, member)
 				: InstalledPackages.Contains((string)args[0]) ? new AndroidJavaObject("android.content.Intent", args[0]) : null },
+			{ "android.app.AlertDialog$Builder", AlertDialogBuilder },
 		};
+
+		static object AlertDialogBuilder(AndroidJavaObject self, string member, object[] args)
+		{
+			if (member == "setTitle" || member == "setMessage") self.Fields[member] = args[0];
+			else if (member == "setPositiveButton") self.Fields[member] = args[1];
+			else if (member != "show") return Missing(self, member);
+			else
+			{
+				Debug.Log("[Android dialog] " + self.Fields.GetValueOrDefault("setTitle") + ": " + self.Fields.GetValueOrDefault("setMessage"));
+				AndroidJavaProxy ok = self.Fields.GetValueOrDefault("setPositiveButton") as AndroidJavaProxy;
+				if (ok != null) EngineLoop.Later(1, () => ok.Invoke("onClick", new object[] { self, -1 }));
+			}
+			return self;
+		}
 
 		static object Missing(AndroidJavaObject self, string member)
 		{
@@ -46,6 +62,8 @@ namespace UnityEngine
 
 		public string ClassName { get; }
 		public object[] ConstructorArgs { get; }
+		// State a modelled Java object keeps between calls.
+		public readonly Dictionary<string, object> Fields = new Dictionary<string, object>();
 
 		public AndroidJavaObject(string className, params object[] args)
 		{
@@ -63,6 +81,19 @@ namespace UnityEngine
 		public ReturnType Call<ReturnType>(string methodName, params object[] args) => (ReturnType)Invoke(methodName, args);
 		public void Call(string methodName, params object[] args) => Invoke(methodName, args);
 		public void Dispose() { }
+	}
+
+	// A C# object implementing a Java interface: a Java call of a member runs the C# method of that name.
+	public class AndroidJavaProxy
+	{
+		public readonly string javaInterface;
+
+		public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
+
+		public virtual AndroidJavaObject Invoke(string methodName, object[] args)
+		{
+			return GetType().GetMethod(methodName).Invoke(this, args) as AndroidJavaObject;
+		}
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
