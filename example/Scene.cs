@@ -160,12 +160,57 @@ public class Scene
 		model._light = Node("Light", model.gameObject, false);
 		HudDancer dancer = Add<HudDancer>("HudDancer", canvas, false);
 		dancer._atlasAvatar = new UnityEngine.U2D.SpriteAtlas();
-		Add<HudPetShop>("HudPetShop", canvas, false);
+		HudPetShop pet = Add<HudPetShop>("HudPetShop", canvas, false);
 		HudWorld world = Add<HudWorld>("HudWorld", canvas, false);
 		world._lock = Node("Lock", world.gameObject);
 		HudShopNew shopNew = Add<HudShopNew>("HudShopNew", canvas, false);
 		shopNew._notify = Node("Notify", shopNew.gameObject);
 		Add<HudPromos>("HudPromos", canvas, false);
+
+		// The character shop: a screen overlay canvas is centred on the screen; each tab holds its shop panel.
+		canvas.transform.localPosition = new Vector3(Screen.width / 2f, Screen.height / 2f);
+		HudCharacterShop shop = Add<HudCharacterShop>("HudCharacterShop", canvas);
+		shop._rectTopButton = RectNode("TopButton", shop.gameObject);
+		shop._listTag = new ButtonTitle[4];
+		for (int i = 0; i < 4; i++)
+		{
+			ButtonTitle title = shop._listTag[i] = Add<ButtonTitle>("Title" + i, shop._rectTopButton.gameObject);
+			title._backgroud = title.gameObject.AddComponent<Image>();
+			title._txt = Text("Text", title.gameObject);
+		}
+		T Tab<T>(GameObject panel) where T : Component
+		{
+			GameObject tab = RectNode(typeof(T).Name, shop.gameObject).gameObject;
+			tab.AddComponent<CanvasGroup>();
+			panel.transform.SetParent(tab.transform, false);
+			panel.SetActive(true);
+			return tab.AddComponent<T>();
+		}
+		shop._tagWorld = Tab<Tag_World>(world.gameObject);
+		shop._tagDancer = Tab<Tag_Dancer>(dancer.gameObject);
+		shop._tagFelix = Tab<Tag_Felix>(pet.gameObject);
+		GameObject powerUps = Node("PowerUps");
+		shop._tagBoost = Tab<Tag_Boost>(powerUps);
+		shop._tagBoost._listUpgrade = new UpgradeInterface[4];
+		shop._tagBoost._listSingleUse = new SingleUseInterface[4];
+		for (int i = 0; i < 4; i++)
+		{
+			UpgradeInterface upgrade = shop._tagBoost._listUpgrade[i] = Add<UpgradeInterface>("Upgrade" + i, powerUps);
+			upgrade._type = (SaveGame.PowerUp.enumPowerUp)i;
+			upgrade._strLevel = Text("Level", upgrade.gameObject);
+			SingleUseInterface single = shop._tagBoost._listSingleUse[i] = Add<SingleUseInterface>("SingleUse" + i, powerUps);
+			single._type = (SingleUseInterface.TypeSingleUse)i;
+			single._strNum = Text("Num", single.gameObject);
+		}
+		HudAvatarCharacter avatars = Add<HudAvatarCharacter>("AvatarCharacter", dancer.gameObject);
+		avatars._grayScale = new Material((Shader)null);
+		avatars._rect = RectNode("Row", avatars.gameObject);
+		avatars._rect.gameObject.AddComponent<HorizontalLayoutGroup>();
+		avatars._avatar = Add<AvatarInterface>("Avatar", Node("Prefabs", avatars.gameObject, false));
+		avatars._avatar.gameObject.AddComponent<LayoutElement>().preferredWidth = 50;
+		((RectTransform)avatars._avatar.transform).sizeDelta = new Vector2(50, 50);
+		avatars._avatar._img = Add<Image>("Image", avatars._avatar.gameObject);
+		avatars._avatar._lock = Add<Image>("Lock", avatars._avatar.gameObject);
 	}
 
 	T Content<T>(string name, GameObject parent) where T : DialogInterface

@@ -1,5 +1,7 @@
 // Stand-in for Unity UI (UnityEngine.UI, UnityEngine.EventSystems.UIBehaviour, UnityEngine.Events.UnityEvent):
 // components that keep their values; nothing is drawn. A UI component gives its GameObject a RectTransform.
+// HorizontalLayoutGroup is the layout pass: in its LateUpdate it lines its active children up from
+// its left edge, each as wide as its LayoutElement's preferredWidth (else its own width).
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -72,5 +74,24 @@ namespace UnityEngine.UI
 	{
 		public float preferredWidth { get; set; } = -1f;
 		public float preferredHeight { get; set; } = -1f;
+	}
+
+	public class HorizontalLayoutGroup : EventSystems.UIBehaviour
+	{
+		public float spacing { get; set; }
+
+		void LateUpdate()
+		{
+			float x = ((RectTransform)transform).rect.xMin;
+			foreach (Transform child in transform)
+			{
+				if (!child.gameObject.activeSelf || !(child is RectTransform r)) continue;
+				LayoutElement e = r.GetComponent<LayoutElement>();
+				float w = e != null && e.preferredWidth >= 0 ? e.preferredWidth : r.sizeDelta.x;
+				r.sizeDelta = new Vector2(w, r.sizeDelta.y);
+				r.anchoredPosition = new Vector2(x + w / 2, r.anchoredPosition.y);
+				x += w + spacing;
+			}
+		}
 	}
 }
