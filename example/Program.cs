@@ -8,6 +8,11 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
+		if (args.Length > 0 && args[0] == "ad-server")
+		{
+			Console.WriteLine("Ad server: " + new AdServer().Url);
+			System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
+		}
 		Application.internetReachability = Environment.GetEnvironmentVariable("GAME_ONLINE") == "1"
 			? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
 		new Scene();

@@ -148,6 +148,7 @@ public class Scene
 		cross.defaultBannerList = new List<Sprite> { Blank(), Blank() };
 		cross.defaultIconList = new List<Sprite> { Blank(), Blank() };
 		Add<WWWHandler>("WWWHandler");
+		Add<WeldenexAdsController>("WeldenexAdsController");
 
 		Game = Add<GameManagerConrol>("GameManager");
 		Game._debugLog = debugLog;

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: WWW and WWWForm doing real HTTP with HttpClient (which honours HTTP_PROXY).
+// Stand-in for the Unity engine: WWW and WWWForm doing real HTTP with HttpClient. HTTP_PROXY is read at each request
+// (so a host may set it while running); without it HttpClient's default proxy applies.
 // The request runs on a background task; a coroutine yielding the WWW waits until it is done.
 using System;
 using System.Collections.Generic;
@@ -12,7 +13,15 @@ namespace UnityEngine
 {
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
-		static readonly HttpClient _http = new HttpClient();
+		class EnvProxy : IWebProxy
+		{
+			static Uri Env() { string p = Environment.GetEnvironmentVariable("HTTP_PROXY"); return string.IsNullOrEmpty(p) ? null : new Uri(p); }
+			public ICredentials Credentials { get; set; }
+			public Uri GetProxy(Uri destination) => Env() ?? HttpClient.DefaultProxy.GetProxy(destination);
+			public bool IsBypassed(Uri host) => Env() == null && HttpClient.DefaultProxy.IsBypassed(host);
+		}
+
+		static readonly HttpClient _http = new HttpClient(new HttpClientHandler { Proxy = new EnvProxy() });
 		readonly CancellationTokenSource _cancel = new CancellationTokenSource();
 		readonly Task _task;
 		byte[] _bytes = new byte[0];
