@@ -98,6 +98,21 @@ public class Scene
 		character._shadow = Node("Shadow", character.gameObject);
 		character._listPet = Nodes("Pet", 3, character.gameObject);
 
+		SunFollow sky = Add<SunFollow>("SunFollow");
+		sky.SunMaterial = new Material((Shader)null);
+		sky.MoonMaterial = new Material((Shader)null);
+		sky._blockSunMoon = Node("BlockSunMoon", sky.gameObject);
+		sky.Sun = Node("Sun", sky._blockSunMoon);
+		sky.Moon = Node("Moon", sky._blockSunMoon);
+		sky.SunGlow = Node("SunGlow", sky._blockSunMoon);
+		sky.MoonGlow = Node("MoonGlow", sky._blockSunMoon);
+		sky.glSun = Add<SpriteRenderer>("Glow", sky.SunGlow);
+		sky.glMoon = Add<SpriteRenderer>("Glow", sky.MoonGlow);
+		sky.SunShadow = Add<SpriteRenderer>("SunShadow", sky.gameObject);
+		sky.MoonShadow = Add<SpriteRenderer>("MoonShadow", sky.gameObject);
+		sky.glSun.color = sky.glMoon.color = sky.SunShadow.color = sky.MoonShadow.color = new Color(1, 1, 1, 0.5f);
+		sky._northernLight = Add<FollowCharacter>("NorthernLight", null, false);
+
 		GameObject canvas = Node("Canvas");
 		HudManager hudManager = Add<HudManager>("HudManager", canvas);
 		hudManager._fadeInOut = hudManager.gameObject.AddComponent<CanvasGroup>();

@@ -46,7 +46,7 @@ public class AutoPlayAction : MonoBehaviour
     }
     public List<AutoPlayPositionStore> ListAutoPlayPosition;
     int State;
-    private CanvasGroup[] ListIntroText;
+    public CanvasGroup[] ListIntroText;
     public int IndexModelIntro = 1;
     void Awake()
     {

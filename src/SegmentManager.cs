@@ -16,7 +16,7 @@ public class SegmentManager : MonoBehaviour
 	{
 		_currentMap = map;
 		TextureManager.Instance._useMap = map;
-		if (apply && SunFollow._this != null)
+		if (apply)
 		{
 			SunFollow._this.Init(map);
 		}
