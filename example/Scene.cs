@@ -185,6 +185,8 @@ public class Scene
 
 	void BuildDialog(GameObject canvas, HudController hud)
 	{
+		// The game's DOTween setting: Quit_Game pauses time and restores it only when its close tween ends.
+		DG.Tweening.DOTween.defaultTimeScaleIndependent = true;
 		Dialog dialog = Add<Dialog>("Dialog", canvas, false);
 		hud._dialog = dialog;
 		dialog._canvas = Add<CanvasGroup>("DialogCanvas", canvas, false);

@@ -159,6 +159,7 @@ public class Dialog : MonoBehaviour
     public void InitDialog(TypeDialog type, string title, string desc, DialogInterface.BoxConfig config = null, object obj = null, bool No = true, bool Yes = true, string strNo = "No", string strYes = "Yes")
     {
         CameraControl._this.EnableBlurCamera();
+        HudController.Instance.AddScreen(HudController.ScreenStatus._DIALOG);
         SetDialog(type);
         _pressButton = true;
         _obj = obj;

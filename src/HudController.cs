@@ -130,6 +130,7 @@ public class HudController : MonoBehaviour
 
 	public void AskPushNotification()
 	{
+		SaveGame._this.dataSaveDetail.isShowAskNotify = true;
 	}
 
 	public void LoadOpenReward(TypeOpenChest type)
@@ -138,9 +139,16 @@ public class HudController : MonoBehaviour
 
 	public void StartGameClick(bool selected)
 	{
+		_listScreen.Clear();
+		_listScreen.Add(ScreenStatus._PLAYGAME);
+		_mainMenu.SetActive(false);
+		_isPlayGame = true;
+		HudManager._this._hudPlay.SetActive(true);
+		MainCharacter._this.Init();
 	}
 
 	public void PlayEvent()
 	{
+		StartGameClick(true);
 	}
 }

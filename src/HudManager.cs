@@ -47,5 +47,7 @@ public class HudManager : MonoBehaviour
 	public void OnButtonTapToMainMenu()
 	{
 		_hudPlay.SetActive(false);
+		HudController.Instance._isPlayGame = false;
+		HudController.Instance.Init();
 	}
 }

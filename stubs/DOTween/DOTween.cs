@@ -9,11 +9,18 @@ namespace DG.Tweening
 {
 	public delegate void TweenCallback();
 
+	// DOTween's global option (its settings asset in a project): tweens made after it is set run on unscaled time.
+	public static class DOTween
+	{
+		public static bool defaultTimeScaleIndependent;
+	}
+
 	public abstract class Tween
 	{
 		internal TweenCallback onComplete;
 		readonly Action<float> _apply;
 		readonly float _duration;
+		readonly bool _independent = DOTween.defaultTimeScaleIndependent;
 		float _elapsed;
 
 		internal Tween(float duration, Action<float> apply)
@@ -23,10 +30,10 @@ namespace DG.Tweening
 			EngineLoop.Tick += Update;
 		}
 
-		// Scaled time, as DOTween's default update: a time scale of 0 holds the tween.
+		// Scaled time, as DOTween's default update, holds the tween while the time scale is 0.
 		void Update()
 		{
-			_elapsed += Time.deltaTime;
+			_elapsed += _independent ? Time.unscaledDeltaTime : Time.deltaTime;
 			float t = _elapsed < _duration ? _elapsed / _duration : 1f;
 			_apply(t);
 			if (t < 1f) return;
