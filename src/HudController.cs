@@ -140,6 +140,7 @@ public class HudController : MonoBehaviour
 
 	public void AskPushNotification()
 	{
+		SaveGame._this.dataSaveDetail.isShowAskNotify = true;
 	}
 
 	public void LoadOpenReward(TypeOpenChest type)
@@ -148,9 +149,16 @@ public class HudController : MonoBehaviour
 
 	public void StartGameClick(bool selected)
 	{
+		_listScreen.Clear();
+		_listScreen.Add(ScreenStatus._PLAYGAME);
+		_mainMenu.SetActive(false);
+		_isPlayGame = true;
+		HudManager._this._hudPlay.SetActive(true);
+		MainCharacter._this.Init();
 	}
 
 	public void PlayEvent()
 	{
+		StartGameClick(true);
 	}
 }
