@@ -2,4 +2,3 @@
 namespace AppsFlyerSDK { }
 namespace Beebyte.Obfuscator { }
 namespace BayatGames.Unity.WebGLLib { }
-namespace Firebase.Database { }
