@@ -27,6 +27,7 @@ public class HudManager : MonoBehaviour
 
 	public void CheckCompleteQuest()
 	{
+		AchivementConfig._this.ReportAchivement();
 	}
 
 	public void ReviveCharacter(bool revive)
