@@ -116,6 +116,21 @@ public class Scene
 		hud._vip14._isVip14 = true;
 		hud._vip14._strTime = Text("Time", hud._vip14.gameObject);
 		hud._vip14._btCollect = Node("Collect", hud._vip14.gameObject);
+		hud._hudDailyRewardCollect = Add<HudDailyRewardCollect>("DailyReward", hud._mainMenu);
+		hud._hudDailyRewardCollect._strTime = Text("Time", hud._hudDailyRewardCollect.gameObject);
+		hud._hudDailyRewardCollect._btCollect = Node("Collect", hud._hudDailyRewardCollect.gameObject, false);
+		hud._hudDailyFlow = Add<HudPromo>("DailyFlow", hud._mainMenu);
+		hud._hudDailyFlow._strTime = Text("Time", hud._hudDailyFlow.gameObject);
+		hud._hudRetentionFlow = Add<HudPromo>("RetentionFlow", hud._mainMenu);
+		hud._hudRetentionFlow._typePromo = PromotionConfig.Promotion.Remove_Ads;
+		hud._hudRetentionFlow._strTime = Text("Time", hud._hudRetentionFlow.gameObject);
+		hud._hudWeeklySaveOff = Add<HudWeeklySaveOff>("WeeklySaveOff", hud._mainMenu);
+		hud._hudWeeklyEvent = Add<HudWeeklyEvent>("WeeklyEvent", hud._mainMenu);
+		hud._hudWeeklyEvent._strTime = Text("Time", hud._hudWeeklyEvent.gameObject);
+		hud._hudWeeklyEvent._btPlay = Node("Play", hud._hudWeeklyEvent.gameObject);
+		hud._hudEventPlaying = Add<HudEventPlaying>("EventPlaying", hud._mainMenu, false);
+		hud._hudEventPlaying._strTime = Text("Time", hud._hudEventPlaying.gameObject);
+		hud._hudEventPlaying._free = Node("Free", hud._hudEventPlaying.gameObject, false);
 
 		HudMainMenu mainMenu = hud._mainMenu.AddComponent<HudMainMenu>();
 		mainMenu._notify = Node("Notify", hud._mainMenu);

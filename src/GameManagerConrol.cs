@@ -746,6 +746,11 @@ public class GameManagerConrol : MonoBehaviour
 			UpdateTimeSpecialOffer(Time.deltaTime);
 		}
 		
+		if (_mustSaveDataGame)
+		{
+			SaveGame._this.DataSave();
+			_mustSaveDataGame = false;
+		}
 	}
 
     void FixedUpdate()

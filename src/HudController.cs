@@ -122,6 +122,19 @@ public class HudController : MonoBehaviour
 
 	public void OnButtonAndroidBackKey()
 	{
+		if (_dialog.gameObject.activeInHierarchy)
+		{
+			_dialog.OnButtonNo();
+		}
+		else if (_isPlayGame)
+		{
+			_isPauseGame = true;
+		}
+		else
+		{
+			AddScreen(ScreenStatus._DIALOG);
+			_dialog.InitDialog(Dialog.TypeDialog.Quit_Game, "Quit Game", "Do you want to quit the game?");
+		}
 	}
 
 	public void BuyIAPProduct(string productId)

@@ -245,6 +245,14 @@ public class SaveGame : MonoBehaviour
 		}
 		FitLists();
 		DataSave();
+		GameManagerConrol game = GameManagerConrol.Instance;
+		game.StartUpdateTimeStarRule();
+		game.StartUpdateSaveOff();
+		game.StartUpdateSpecialOffer();
+		game.StartUpdateTimeSpecialEvent();
+		game.StartUpdateTimeRestSpecialEvent();
+		game.StartUpdateDailyReward();
+		game.StartUpdateVip14();
 	}
 
 	void FitLists()
