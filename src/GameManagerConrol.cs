@@ -747,6 +747,11 @@ public class GameManagerConrol : MonoBehaviour
 			UpdateTimeSpecialOffer(Time.deltaTime);
 		}
 		
+		if (_mustSaveDataGame)
+		{
+			SaveGame._this.DataSave();
+			_mustSaveDataGame = false;
+		}
 	}
 
     void FixedUpdate()

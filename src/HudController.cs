@@ -122,6 +122,18 @@ public class HudController : MonoBehaviour
 
 	public void OnButtonAndroidBackKey()
 	{
+		if (_dialog.gameObject.activeInHierarchy)
+		{
+			_dialog.OnButtonNo();
+		}
+		else if (_isPlayGame)
+		{
+			_isPauseGame = true;
+		}
+		else
+		{
+			_dialog.InitDialog(Dialog.TypeDialog.Quit_Game, "Quit Game", "Do you want to quit the game?");
+		}
 	}
 
 	public void BuyIAPProduct(string productId)

@@ -246,6 +246,14 @@ public class SaveGame : MonoBehaviour
 		FitLists();
 		if (!File.Exists(path))
 			DataSave();
+		GameManagerConrol game = GameManagerConrol.Instance;
+		game.StartUpdateTimeStarRule();
+		game.StartUpdateSaveOff();
+		game.StartUpdateSpecialOffer();
+		game.StartUpdateTimeSpecialEvent();
+		game.StartUpdateTimeRestSpecialEvent();
+		game.StartUpdateDailyReward();
+		game.StartUpdateVip14();
 	}
 
 	void FitLists()

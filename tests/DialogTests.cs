@@ -93,6 +93,7 @@ public class DialogTests
 		Assert.Equal(2, SaveGame._this.dataSaveDetail._stateConvertTrophy);
 		Assert.False(CameraControl._this._blur.activeSelf);
 
+		EngineLoop.Run(120);
 		SaveGame._this.dataSaveDetail.currentCoin = 777;
 		SaveGame._this.DataSave();
 		SaveGame._this.dataSaveDetail.currentCoin = 0;
