@@ -13,6 +13,8 @@ public static class Program
 			Console.WriteLine("Ad server: " + new AdServer().Url);
 			System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
 		}
+		// The game runs from its own folder, where its Resources lie (AutoPlayAction writes its recording there).
+		System.IO.Directory.SetCurrentDirectory(AppContext.BaseDirectory);
 		Application.internetReachability = Environment.GetEnvironmentVariable("GAME_ONLINE") == "1"
 			? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
 		new Scene();
