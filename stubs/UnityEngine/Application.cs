@@ -75,7 +75,6 @@ namespace UnityEngine
 		}
 
 		public static void Log(object message) => Write(Console.Out, "", message);
-		public static void LogWarning(object message) => Write(Console.Out, "Warning: ", message);
 		public static void LogError(object message) => Write(Console.Error, "Error: ", message);
 		public static void Break() => Log("Debug.Break (no editor to pause)");
 	}
@@ -137,8 +136,6 @@ namespace UnityEngine
 		static T Read<T>(string key, T defaultValue) { JToken t = Get(key); return t == null ? defaultValue : t.ToObject<T>(); }
 		public static string GetString(string key, string defaultValue = "") => Read(key, defaultValue);
 		public static bool GetBool(string key, bool defaultValue = false) => Read(key, defaultValue);
-		public static int GetInt(string key, int defaultValue = 0) => Read(key, defaultValue);
-		public static float GetFloat(string key, float defaultValue = 0f) => Read(key, defaultValue);
 	}
 
 	// Newtonsoft.Json limited to what Unity's serializer sees: public fields and [SerializeField] fields (no

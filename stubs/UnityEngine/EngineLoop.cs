@@ -191,7 +191,6 @@ namespace UnityEngine
 		public static float unscaledTime { get; private set; }
 		public static int frameCount { get; private set; }
 		// Simulated: the sum of the unscaled frame times the host stepped.
-		public static float realtimeSinceStartup => unscaledTime;
 
 		internal static void Advance(float dt)
 		{

@@ -174,14 +174,12 @@ namespace UnityEngine
 		public static float Clamp01(float v) => Clamp(v, 0f, 1f);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0f;
-		public static bool Approximately(float a, float b) => Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), 1e-44f);
 		public static float Sign(float f) => f >= 0 ? 1f : -1f;
 	}
 
 	public static class Random
 	{
 		static System.Random _rng = new System.Random();
-		public static void InitState(int seed) => _rng = new System.Random(seed);
 		internal static void Reset() => _rng = new System.Random();
 		// Integer overload: max exclusive (min when the range is empty); float overload: both ends inclusive.
 		public static int Range(int min, int max) => max > min ? _rng.Next(min, max) : min;

@@ -80,7 +80,6 @@ namespace UnityEngine
 		public void SetColor(string name, Color value) => _colors[name] = value;
 		public Color GetColor(string name) => _colors.TryGetValue(name, out Color c) ? c : Color.white;
 		public void SetFloat(string name, float value) => _floats[name] = value;
-		public float GetFloat(string name) => _floats.TryGetValue(name, out float f) ? f : 0f;
 		internal override Object CloneAsset() => new Material(this);
 	}
 

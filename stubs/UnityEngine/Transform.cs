@@ -82,7 +82,6 @@ namespace UnityEngine
 
 		public int childCount => _children.Count;
 		public Transform GetChild(int index) => _children[index];
-		public int GetSiblingIndex() => _parent == null ? 0 : _parent._children.IndexOf(this);
 		public void SetAsLastSibling()
 		{
 			_parent?._children.Remove(this);

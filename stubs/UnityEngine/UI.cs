@@ -1,22 +1,8 @@
-// Stand-in for Unity UI (UnityEngine.UI, UnityEngine.EventSystems.UIBehaviour, UnityEngine.Events.UnityEvent):
+// Stand-in for Unity UI (UnityEngine.UI, UnityEngine.EventSystems.UIBehaviour):
 // components that keep their values; nothing is drawn. A UI component gives its GameObject a RectTransform.
 // HorizontalLayoutGroup is the layout pass: in its LateUpdate it lines its active children up from
 // its left edge, each as wide as its LayoutElement's preferredWidth (else its own width).
 using System.Collections.Generic;
-
-namespace UnityEngine.Events
-{
-	public delegate void UnityAction();
-
-	public class UnityEvent
-	{
-		readonly List<UnityAction> _listeners = new List<UnityAction>();
-		public void AddListener(UnityAction call) => _listeners.Add(call);
-		public void RemoveListener(UnityAction call) => _listeners.Remove(call);
-		public void RemoveAllListeners() => _listeners.Clear();
-		public void Invoke() { foreach (UnityAction a in _listeners.ToArray()) a(); }
-	}
-}
 
 namespace UnityEngine.EventSystems
 {
@@ -64,11 +50,7 @@ namespace UnityEngine.UI
 		public bool interactable { get; set; } = true;
 	}
 
-	public class Button : Selectable
-	{
-		public class ButtonClickedEvent : Events.UnityEvent { }
-		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
-	}
+	public class Button : Selectable { }
 
 	public class LayoutElement : EventSystems.UIBehaviour
 	{
