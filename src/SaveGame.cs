@@ -233,7 +233,8 @@ public class SaveGame : MonoBehaviour
 	public void DataLoad()
 	{
 		string path = GetPath();
-		if (File.Exists(path))
+		bool isNew = !File.Exists(path);
+		if (!isNew)
 		{
 			dataSaveDetail = JsonUtility.FromJson<DataSaveDetail>(File.ReadAllText(path));
 			Debug.Log("SaveGame: loaded " + path);
@@ -244,7 +245,7 @@ public class SaveGame : MonoBehaviour
 			Debug.Log("SaveGame: new save");
 		}
 		FitLists();
-		if (!File.Exists(path))
+		if (isNew)
 			DataSave();
 		GameManagerConrol game = GameManagerConrol.Instance;
 		game.StartUpdateTimeStarRule();
