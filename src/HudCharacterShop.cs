@@ -71,6 +71,13 @@ public class HudCharacterShop : BaseHUDScreen
     /// </summary>
     public override void InitOut()
     {
+        _tagWorld.gameObject.SetActive(false);
+        _tagDancer.gameObject.SetActive(false);
+        _tagFelix.gameObject.SetActive(false);
+        _tagBoost.gameObject.SetActive(false);
+        HudCharacter3dModel._this.OffLight();
+        HudCharacter3dModel._this.DestroyModel();
+        HudController.Instance.RemoveLastScreen();
     }
 
     /// <summary>

@@ -40,6 +40,8 @@ public class HudController : MonoBehaviour
 	public TypeAppear _currentTypeAppear;
 
 	List<ScreenStatus> _listScreen = new List<ScreenStatus>();
+	// What has appeared in this session: each at most once.
+	List<TypeAppear> _listAppeared = new List<TypeAppear>();
 
 	void Awake()
 	{
@@ -111,13 +113,59 @@ public class HudController : MonoBehaviour
 		_currentTypeAppear = TypeAppear.None;
 	}
 
+	// Shows the next due dialog on the main menu, in the enum's order. Dialog_Unlock_Mode is not queued:
+	// the save records no newly unlocked mode.
 	public void UpdateAppear()
 	{
+		if (_currentTypeAppear != TypeAppear.None || GetLastScreenStatus() != ScreenStatus._MAINMENU)
+			return;
+		SaveGame.DataSaveDetail data = SaveGame._this.dataSaveDetail;
+		if (Appear(TypeAppear.Dialog_Login, Application.internetReachability != NetworkReachability.NotReachable && !data._isLoginFB))
+		{
+			_dialog.InitDialog(Dialog.TypeDialog.Login_FB, "Facebook", "Log in to save your progress and play with your friends.");
+		}
+		else if (Appear(TypeAppear.Dialog_Ask_Notify, !data.isShowAskNotify))
+		{
+			_dialog.InitDialog(Dialog.TypeDialog.Ask_Push_Notify, "Notifications", "Do you want to be told about rewards and events?");
+		}
+		else if (Appear(TypeAppear.Promotion, data._dailyFlow.IsEnable() || data._retentionFlow.IsEnable()))
+		{
+			_typePromo = data._dailyFlow.IsEnable() ? data._dailyFlow._typePromo : data._retentionFlow._typePromo;
+			SetOut_Enter_Game();
+			_dialog.InitDialog(Dialog.TypeDialog.Promotion, "", "");
+		}
+	}
+
+	bool Appear(TypeAppear type, bool due)
+	{
+		if (!due || _listAppeared.Contains(type))
+			return false;
+		_listAppeared.Add(type);
+		_currentTypeAppear = type;
+		return true;
+	}
+
+	// Back from the Like page or the store (_varLike._state 1): the rating thanks, the like closes its dialog
+	// and leaves state 2 for its reward.
+	void OnApplicationPause(bool pause)
+	{
+		if (pause || _varLike._state != 1)
+			return;
+		_varLike._state = 0;
+		if (_dialog.gameObject.activeSelf && _dialog._type == Dialog.TypeDialog.Ratting)
+		{
+			_dialog.ThankforRate();
+		}
+		else if (_dialog.gameObject.activeSelf && _dialog._type == Dialog.TypeDialog.LikeFB)
+		{
+			_varLike._state = 2;
+			_dialog.CloseDialog(true);
+		}
 	}
 
 	public bool CheckDoneEffecctMainMenu(bool mainMenu)
 	{
-		return mainMenu == (GetLastScreenStatus() == ScreenStatus._MAINMENU);
+		return mainMenu == HasScreen(ScreenStatus._MAINMENU);
 	}
 
 	public void OnButtonAndroidBackKey()
@@ -129,6 +177,10 @@ public class HudController : MonoBehaviour
 		else if (_isPlayGame)
 		{
 			_isPauseGame = true;
+		}
+		else if (GetLastScreenStatus() == ScreenStatus._DANCER)
+		{
+			HudCharacterShop.Instance.InitOut();
 		}
 		else
 		{
@@ -157,6 +209,14 @@ public class HudController : MonoBehaviour
 
 	public void LoadOpenReward(TypeOpenChest type)
 	{
+		if (_varLike._state != 2)
+			return;
+		_varLike._state = 0;
+		// The reward is the character the avatar row shows locked until won (type 0).
+		int index = System.Array.FindIndex(GameDesign.Instance._FileSkyDance_Character._SheetCharacter._propertyDetail, c => c.type == 0);
+		SaveGame._this.SetUnlockCharacter(index, 0, true);
+		SaveGame._this.SetCharacterChoosing(index, 0);
+		SaveGame._this.DataSave();
 	}
 
 	public void StartGameClick(bool selected)
@@ -165,6 +225,7 @@ public class HudController : MonoBehaviour
 		_listScreen.Add(ScreenStatus._PLAYGAME);
 		_mainMenu.SetActive(false);
 		_isPlayGame = true;
+		_isPauseGame = _isRestartGame = false;
 		HudManager._this._hudPlay.SetActive(true);
 		MainCharacter._this.Init();
 	}

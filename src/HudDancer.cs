@@ -29,6 +29,12 @@ public class HudDancer : MonoBehaviour
 	{
 		_currentIndex = indexChar;
 		_skinChoose = skin;
+		GameDesign.FileSkyDance_Character.SheetCharacter.PropertyDetail character = GameDesign.Instance._FileSkyDance_Character._SheetCharacter._propertyDetail[indexChar];
+		_price = skin == 0 ? character.coin_price : character.star_price;
 		HudCharacter3dModel._this.InitModel(indexChar);
+		bool first = HudAvatarCharacter.Instance._listAvatar.Count == 0;
+		if (first)
+			HudAvatarCharacter.Instance.InitListAvatar();
+		HudAvatarCharacter.Instance.ChangeAvatarCharacterChoosing(indexChar, skin, first);
 	}
 }

@@ -17,5 +17,16 @@ public class HudMainMenu : MonoBehaviour
 	public void OnButtonClick(TypeButton type)
 	{
 		_setting.SetActive(type == TypeButton.BT_Setting);
+		if (type == TypeButton.BT_Shop)
+		{
+			HudController.Instance.AddScreen(HudController.ScreenStatus._DANCER);
+			HudCharacterShop.Instance.InitIn();
+			HudCharacterShop.Instance.InitShop();
+		}
+		else if (type == TypeButton.BT_Play)
+		{
+			HudController.Instance._playEvent = false;
+			HudController.Instance._dialog.InitDialog(Dialog.TypeDialog.Sellect_Run, "Select Run", "");
+		}
 	}
 }

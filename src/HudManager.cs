@@ -40,6 +40,17 @@ public class HudManager : MonoBehaviour
 		_canTouchSkip = canTouch;
 	}
 
+	public void OnButtonResume()
+	{
+		HudController.Instance._isPauseGame = false;
+	}
+
+	public void OnButtonRestart()
+	{
+		HudController.Instance._isRestartGame = true;
+		HudController.Instance._dialog.InitDialog(Dialog.TypeDialog.Sellect_Run, "Restart", "");
+	}
+
 	public void OnButtonRestartNow()
 	{
 		HudController.Instance.StartGameClick(true);

@@ -20,6 +20,7 @@ public class HudPetShop : MonoBehaviour
 
 	public void ReLoadPet(int indexPet, int slot)
 	{
+		_currentIndex = indexPet;
 		_petShow = indexPet;
 		_slotChoose = slot;
 	}

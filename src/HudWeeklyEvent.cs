@@ -17,4 +17,10 @@ public class HudWeeklyEvent : MonoBehaviour
 	{
 		_btPlay.SetActive(SaveGame._this.dataSaveDetail._specialEvent.IsEnable());
 	}
+
+	public void OnButtonPlay()
+	{
+		HudController.Instance._playEvent = true;
+		HudController.Instance._dialog.InitDialog(Dialog.TypeDialog.Sellect_Run, "Select Run", "");
+	}
 }

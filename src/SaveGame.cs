@@ -282,6 +282,17 @@ public class SaveGame : MonoBehaviour
 		File.WriteAllText(GetPath(), JsonUtility.ToJson(dataSaveDetail));
 	}
 
+	void OnApplicationPause(bool pause)
+	{
+		if (pause)
+			DataSave();
+	}
+
+	void OnApplicationQuit()
+	{
+		DataSave();
+	}
+
 	public int GetCoinConvertTroply()
 	{
 		return dataSaveDetail._trophy * GameDesignParam.Instance._coinPerTrophy;

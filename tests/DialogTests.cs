@@ -8,7 +8,7 @@ public class DialogTests
 {
 	static HudController Hud => HudController.Instance;
 
-	static Dialog Open(T type, object obj = null)
+	internal static Dialog Open(T type, object obj = null)
 	{
 		Dialog dialog = Hud._dialog;
 		dialog.InitDialog(type, "", "", null, obj);
@@ -17,7 +17,7 @@ public class DialogTests
 		return dialog;
 	}
 
-	static void Answer(T type, bool yes, object obj = null)
+	internal static void Answer(T type, bool yes, object obj = null)
 	{
 		Dialog dialog = Open(type, obj);
 		if (yes) dialog.OnButtonYes(); else dialog.OnButtonNo();
@@ -111,7 +111,7 @@ public class DialogTests
 	}
 
 	[Fact]
-	public void RatingLightsTheClickedStarsOpensTheStoreAndThanks()
+	public void RatingLightsTheClickedStarsOpensTheStoreAndThanksOnReturn()
 	{
 		TestGame.Start();
 		SaveGame._this.dataSaveDetail.RatingState = 1;
@@ -127,7 +127,8 @@ public class DialogTests
 			Assert.Same(i <= 2 ? dialog._starActive : dialog._starLock, dialog._btClick.transform.GetChild(i).GetComponent<Image>().sprite);
 		dialog.OnButtonYes();
 		Assert.Contains("market://details?id=" + Application.identifier, Application.OpenedUrls);
-		dialog.ThankforRate();
+		EngineLoop.Pause(true);
+		EngineLoop.Pause(false);
 		TestGame.Run(() => !dialog._btClick.gameObject.activeSelf);
 		Assert.Equal("Thank for the feedback.", dialog.GetDialog()._strDesc.text);
 		Assert.Equal(-1, SaveGame._this.dataSaveDetail.RatingState);
@@ -148,7 +149,7 @@ public class DialogTests
 	}
 
 	[Fact]
-	public void LoginFacebookStartsTheLoginAndLikeOpensThePage()
+	public void LoginFacebookStartsTheLoginAndLikeRewardsOnReturn()
 	{
 		TestGame.Start();
 		Hud._currentTypeAppear = HudController.TypeAppear.Dialog_Login;
@@ -161,9 +162,17 @@ public class DialogTests
 		Assert.Null(HudCharacter3dModel._this._model);
 
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Answer(T.LikeFB, false);
 		Open(T.LikeFB).OnButtonYes();
 		Assert.Single(Application.OpenedUrls, "https://www.facebook.com/example.page");
 		Assert.Equal(1, Hud._varLike._state);
+		Assert.Equal(0, SaveGame._this.dataSaveDetail.listCharacterShop[3].state);
+		EngineLoop.Pause(true);
+		EngineLoop.Pause(false);
+		TestGame.Run(() => !dialog.gameObject.activeSelf);
+		SaveGame.DataSaveDetail saved = JsonUtility.FromJson<SaveGame.DataSaveDetail>(System.IO.File.ReadAllText(SaveGame.GetPath()));
+		Assert.True(saved.listCharacterShop[3]._skin[0]);
+		Assert.Equal(3, saved._characterChoosing);
 	}
 
 	[Fact]

@@ -75,7 +75,7 @@ public class MenuTimerTests
 	}
 
 	[Fact]
-	public void BackKeyClosesThePopupPausesThePlayOrAsksToQuit()
+	public void BackKeyClosesThePopupPausesThePlayAsksToQuitAndLeavesTheShop()
 	{
 		TestGame.Start();
 		HudController hud = HudController.Instance;
@@ -100,5 +100,15 @@ public class MenuTimerTests
 		Assert.Equal(Dialog.TypeDialog.Quit_Game, hud._dialog._type);
 		Assert.True(hud._dialog.gameObject.activeSelf);
 		Assert.Equal(HudController.ScreenStatus._DIALOG, hud.GetLastScreenStatus());
+		Input.SetKeyDown(KeyCode.Escape);
+		TestGame.Run(() => !hud._dialog.gameObject.activeSelf);
+		Assert.Equal(1, Time.timeScale);
+
+		HudMainMenu.Instance.OnButtonClick(HudMainMenu.TypeButton.BT_Shop);
+		Input.SetKeyDown(KeyCode.Escape);
+		EngineLoop.Step();
+		Assert.Equal(HudController.ScreenStatus._MAINMENU, hud.GetLastScreenStatus());
+		Assert.False(HudCharacterShop.Instance._tagDancer.gameObject.activeSelf);
+		Assert.Null(HudCharacter3dModel._this._model);
 	}
 }

@@ -27,6 +27,8 @@ public static class TestGame
 		Scene scene = Build(online, dataPath);
 		EngineLoop.Step();
 		Run(() => GameManagerConrol.LoadComplete);
+		// A player who answered the notify question: no dialog appears over the menu unless a test asks for one.
+		SaveGame._this.dataSaveDetail.isShowAskNotify = true;
 		return scene;
 	}
 

@@ -19,7 +19,7 @@ namespace UnityEngine
 		static string _persistentDataPath;
 		public static string identifier { get; set; } = "com.example.game";
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-		// URLs the game asked to open, and whether it asked to quit (the host decides what to do).
+		// URLs the game asked to open, and whether it asked to quit (the scripts get OnApplicationQuit; the host decides the rest).
 		public static readonly List<string> OpenedUrls = new List<string>();
 		public static bool QuitRequested;
 
@@ -46,6 +46,7 @@ namespace UnityEngine
 		{
 			QuitRequested = true;
 			Debug.Log("Application.Quit");
+			EngineLoop.Broadcast("OnApplicationQuit");
 		}
 
 		internal static void Reset()

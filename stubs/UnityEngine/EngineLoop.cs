@@ -75,10 +75,13 @@ namespace UnityEngine
 			_later.Add(new KeyValuePair<int, Action>(Time.frameCount + Math.Max(1, frames), action));
 		}
 
-		public static void Pause(bool paused)
+		public static void Pause(bool paused) => Broadcast("OnApplicationPause", paused);
+
+		// Sends an application message to every script on an active object.
+		internal static void Broadcast(string message, params object[] args)
 		{
 			foreach (MonoBehaviour b in _behaviours.ToArray())
-				if (!b._destroyed && b.gameObject.activeInHierarchy) b.Send("OnApplicationPause", paused);
+				if (!b._destroyed && b.gameObject.activeInHierarchy) b.Send(message, args);
 		}
 
 		// Forgets the scene: every object left compares equal to null afterwards; no messages are sent.
