@@ -97,6 +97,10 @@ public class Scene
 		character.MainLight = Add<Light>("MainLight", character.gameObject);
 		character._shadow = Node("Shadow", character.gameObject);
 		character._listPet = Nodes("Pet", 3, character.gameObject);
+		CoinHitCharacter coinHit = Add<CoinHitCharacter>("CoinHit");
+		coinHit._model = Node("Effect", coinHit.gameObject, false);
+		coinHit.timeAddCoin = 0.1f;
+		Add<AnimCharacterConfig>("AnimCharacterConfig")._listAnimChar = new AnimCharacterConfig.AnimCharacter[0];
 
 		SunFollow sky = Add<SunFollow>("SunFollow");
 		sky.SunMaterial = new Material((Shader)null);
@@ -177,6 +181,7 @@ public class Scene
 
 		CrossPromotionPopup cross = Add<CrossPromotionPopup>("CrossPromotion", canvas);
 		cross.AlphaCanvasGroup = cross.gameObject.AddComponent<CanvasGroup>();
+		cross.AlphaCanvasGroup.alpha = 0;
 		cross.iconButton = Add<Image>("IconButton", canvas).gameObject;
 		cross.mainImage = Add<Image>("MainImage", cross.gameObject);
 		cross.buttonCloseImage = Add<Image>("Close", cross.gameObject);
@@ -185,6 +190,10 @@ public class Scene
 		cross.defaultIconList = new List<Sprite> { Blank(), Blank() };
 		Add<WWWHandler>("WWWHandler");
 		Add<WeldenexAdsController>("WeldenexAdsController");
+		AutoPlayAction auto = Add<AutoPlayAction>("AutoPlayAction", canvas);
+		auto.ListIntroText = new CanvasGroup[9];
+		for (int i = 0; i < 9; i++)
+			auto.ListIntroText[i] = Add<CanvasGroup>("IntroText" + i, auto.gameObject, false);
 
 		Game = Add<GameManagerConrol>("GameManager");
 		Game._debugLog = debugLog;

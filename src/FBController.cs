@@ -39,6 +39,11 @@ public class FBController : MonoBehaviour
 
 	void OnMe(IGraphResult result)
 	{
+		if (!string.IsNullOrEmpty(result.Error))
+		{
+			_stateLogin = SocialController.StateLogin.ERROR;
+			return;
+		}
 		JObject me = JObject.Parse(result.RawResult);
 		UserInfo info = SocialController.Instance._myInfo;
 		info._FB_ID = (string)me["id"];
@@ -50,6 +55,11 @@ public class FBController : MonoBehaviour
 	void OnFriends(IGraphResult result)
 	{
 		_listFriendID.Clear();
+		if (!string.IsNullOrEmpty(result.Error))
+		{
+			_stateLogin = SocialController.StateLogin.ERROR;
+			return;
+		}
 		foreach (JToken friend in JObject.Parse(result.RawResult)["data"])
 			_listFriendID.Add((string)friend["id"]);
 		_stateLogin = SocialController.StateLogin.COMPLETE;

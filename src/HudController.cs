@@ -1,5 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 
 public class HudController : MonoBehaviour
 {
@@ -59,6 +61,8 @@ public class HudController : MonoBehaviour
 	public void InitMidHud()
 	{
 		_midHud.SetActive(true);
+		_hudDailyFlow._typePromo = SaveGame._this.dataSaveDetail._dailyFlow._typePromo;
+		_hudRetentionFlow._typePromo = SaveGame._this.dataSaveDetail._retentionFlow._typePromo;
 	}
 
 	public void SetOffBoost()
@@ -167,6 +171,17 @@ public class HudController : MonoBehaviour
 		_isPlayGame = true;
 		HudManager._this._hudPlay.SetActive(true);
 		MainCharacter._this.Init();
+		AutoPlayAction auto = AutoPlayAction._this;
+		if (auto.DesignMode == AutoPlayAction.enumDesignMode.ModeRecord)
+		{
+			auto.Init();
+			auto.StartRecord();
+		}
+		else if (auto.DesignMode == AutoPlayAction.enumDesignMode.ModeForcePlayRecord)
+		{
+			auto.ListAutoPlayPosition = (List<AutoPlayAction.AutoPlayPositionStore>)new BinaryFormatter().Deserialize(new MemoryStream(Resources.Load<TextAsset>("Design/recordPlay").bytes));
+			auto.StartPlayRecord();
+		}
 	}
 
 	public void PlayEvent()

@@ -50,5 +50,6 @@ public class HudManager : MonoBehaviour
 		_hudPlay.SetActive(false);
 		HudController.Instance._isPlayGame = false;
 		HudController.Instance.Init();
+		AutoPlayAction._this.EndRecord();
 	}
 }

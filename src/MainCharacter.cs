@@ -59,31 +59,37 @@ public class MainCharacter : MonoBehaviour
 
 	public void Jump()
 	{
+		AutoPlayAction._this.AddAction(AutoPlayAction.enumAutoPlayAction.jump);
 		_isJump = true;
 	}
 
 	public void JumpEnd()
 	{
+		AutoPlayAction._this.AddAction(AutoPlayAction.enumAutoPlayAction.jumpEnd);
 		_isJump = false;
 	}
 
 	public void TouchLeftBegin()
 	{
+		AutoPlayAction._this.AddAction(AutoPlayAction.enumAutoPlayAction.left);
 		_touch = -1;
 	}
 
 	public void TouchLeftEnd()
 	{
+		AutoPlayAction._this.AddAction(AutoPlayAction.enumAutoPlayAction.leftEnd);
 		_touch = 0;
 	}
 
 	public void TouchRightBegin()
 	{
+		AutoPlayAction._this.AddAction(AutoPlayAction.enumAutoPlayAction.right);
 		_touch = 1;
 	}
 
 	public void TouchRightEnd()
 	{
+		AutoPlayAction._this.AddAction(AutoPlayAction.enumAutoPlayAction.rightEnd);
 		_touch = 0;
 	}
 }
