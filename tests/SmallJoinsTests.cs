@@ -38,8 +38,10 @@ public class SmallJoinsTests
 			save._dailyFlow._timeEnd = end;
 		}));
 		HudController hud = HudController.Instance;
-		TestGame.Run(() => hud._hudDailyFlow._strTime.text != "");
+		TestGame.Run(() => hud._hudDailyFlow._strTime.text != "" && hud._dialog._btNo.interactable);
 		Assert.StartsWith("00:00:0", hud._hudDailyFlow._strTime.text);
+		hud._dialog.OnButtonNo();
+		TestGame.Run(() => !hud._dialog.gameObject.activeSelf);
 		Thread.Sleep(end - DateTime.Now);
 		TestGame.Run(() => hud._hudDailyFlow == null);
 	}
