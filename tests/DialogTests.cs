@@ -170,7 +170,7 @@ public class DialogTests
 		EngineLoop.Pause(true);
 		EngineLoop.Pause(false);
 		TestGame.Run(() => !dialog.gameObject.activeSelf);
-		SaveGame.DataSaveDetail saved = JsonUtility.FromJson<SaveGame.DataSaveDetail>(System.IO.File.ReadAllText(SaveGame.GetPath()));
+		SaveGame.DataSaveDetail saved = TestGame.OnDisk();
 		Assert.True(saved.listCharacterShop[3]._skin[0]);
 		Assert.Equal(3, saved._characterChoosing);
 	}

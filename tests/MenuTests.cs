@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -10,11 +9,6 @@ using B = HudMainMenu.TypeButton;
 public class MenuTests
 {
 	static HudController Hud => HudController.Instance;
-
-	static SaveGame.DataSaveDetail OnDisk()
-	{
-		return JsonUtility.FromJson<SaveGame.DataSaveDetail>(File.ReadAllText(SaveGame.GetPath()));
-	}
 
 	static void Run()
 	{
@@ -118,7 +112,7 @@ public class MenuTests
 		HudDancer.Instance.ReLoadCharacter(2, 0);
 		DialogTests.Answer(T.Buy_Character, true);
 		EngineLoop.Pause(true);
-		Assert.True(OnDisk().listCharacterShop[2]._skin[0]);
+		Assert.True(TestGame.OnDisk().listCharacterShop[2]._skin[0]);
 		EngineLoop.Pause(false);
 
 		HudDancer.Instance.ReLoadCharacter(1, 0);
@@ -134,12 +128,12 @@ public class MenuTests
 	[Fact]
 	public void AppearQueueShowsEachDueDialogOnceASession()
 	{
-		string path = TestGame.NewDataPath();
-		SaveGame.DataSaveDetail save = new SaveGame.DataSaveDetail();
-		save._dailyFlow._enable = true;
-		save._dailyFlow._typePromo = PromotionConfig.Promotion.Coin_Pack;
-		save._dailyFlow._timeEnd = DateTime.Now.AddHours(1);
-		File.WriteAllText(Path.Combine(path, SaveGame.FILE_NAME), JsonUtility.ToJson(save));
+		string path = TestGame.SaveWith(save =>
+		{
+			save._dailyFlow._enable = true;
+			save._dailyFlow._typePromo = PromotionConfig.Promotion.Coin_Pack;
+			save._dailyFlow._timeEnd = DateTime.Now.AddHours(1);
+		});
 		TestGame.Start(true, path);
 		SaveGame._this.dataSaveDetail.isShowAskNotify = false;
 		Dialog dialog = Hud._dialog;

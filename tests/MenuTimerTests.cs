@@ -1,15 +1,9 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class MenuTimerTests
 {
-	static SaveGame.DataSaveDetail OnDisk()
-	{
-		return JsonUtility.FromJson<SaveGame.DataSaveDetail>(File.ReadAllText(SaveGame.GetPath()));
-	}
-
 	[Fact]
 	public void DailyRewardAndVip14BecomeActiveWhenDueAndAreSaved()
 	{
@@ -21,34 +15,33 @@ public class MenuTimerTests
 		TestGame.Run(() => hud._vip14._strTime.text != "");
 		Assert.StartsWith("00:59:", hud._hudDailyRewardCollect._strTime.text);
 		Assert.StartsWith("00:59:", hud._vip14._strTime.text);
-		Assert.Equal(SaveGame.DailyReward.State._LOCK, OnDisk()._dailyReward._state);
+		Assert.Equal(SaveGame.DailyReward.State._LOCK, TestGame.OnDisk()._dailyReward._state);
 
 		reward._nextTime = reward._nextTimeVip = DateTime.Now;
 		TestGame.Run(() => reward._stateVip14 == SaveGame.DailyReward.State._ACTIVE);
 		Assert.True(hud._hudDailyRewardCollect._btCollect.activeSelf);
 		Assert.True(hud._vip14._btCollect.activeSelf);
-		Assert.Equal(SaveGame.DailyReward.State._ACTIVE, OnDisk()._dailyReward._state);
-		Assert.Equal(SaveGame.DailyReward.State._ACTIVE, OnDisk()._dailyReward._stateVip14);
+		Assert.Equal(SaveGame.DailyReward.State._ACTIVE, TestGame.OnDisk()._dailyReward._state);
+		Assert.Equal(SaveGame.DailyReward.State._ACTIVE, TestGame.OnDisk()._dailyReward._stateVip14);
 	}
 
 	[Fact]
 	public void PromotionShowsItsTimeLeftThenClosesItsFlowAndPanel()
 	{
-		string path = TestGame.NewDataPath();
-		SaveGame.DataSaveDetail save = new SaveGame.DataSaveDetail();
-		save._dailyFlow._enable = true;
-		save._dailyFlow._timeEnd = DateTime.Now.AddHours(1);
-		save._retentionFlow._state = SaveGame.RetensionFlow.Status.ACTIVE;
-		save._retentionFlow._typePromo = PromotionConfig.Promotion.Remove_Ads;
-		save._retentionFlow._timeEnd = DateTime.Now;
-		File.WriteAllText(Path.Combine(path, SaveGame.FILE_NAME), JsonUtility.ToJson(save));
-		TestGame.Start(false, path);
+		TestGame.Start(false, TestGame.SaveWith(save =>
+		{
+			save._dailyFlow._enable = true;
+			save._dailyFlow._timeEnd = DateTime.Now.AddHours(1);
+			save._retentionFlow._state = SaveGame.RetensionFlow.Status.ACTIVE;
+			save._retentionFlow._typePromo = PromotionConfig.Promotion.Remove_Ads;
+			save._retentionFlow._timeEnd = DateTime.Now;
+		}));
 		HudController hud = HudController.Instance;
 
 		TestGame.Run(() => hud._hudRetentionFlow == null);
 		Assert.StartsWith("00:59:", hud._hudDailyFlow._strTime.text);
-		Assert.Equal(SaveGame.RetensionFlow.Status.CLOSE, OnDisk()._retentionFlow._state);
-		Assert.True(OnDisk()._dailyFlow.IsEnable());
+		Assert.Equal(SaveGame.RetensionFlow.Status.CLOSE, TestGame.OnDisk()._retentionFlow._state);
+		Assert.True(TestGame.OnDisk()._dailyFlow.IsEnable());
 	}
 
 	[Fact]
@@ -61,7 +54,7 @@ public class MenuTimerTests
 		rule._active = false;
 		rule._timeNext = DateTime.Now;
 		TestGame.Run(() => rule._state == SaveGame.StarRule.State.NONE);
-		SaveGame.DataSaveDetail disk = OnDisk();
+		SaveGame.DataSaveDetail disk = TestGame.OnDisk();
 		Assert.True(disk._starRule._active);
 		Assert.Equal(SaveGame.StarRule.State.NONE, disk._starRule._state);
 

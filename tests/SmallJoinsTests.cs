@@ -8,19 +8,10 @@ using A = AutoPlayAction.enumAutoPlayAction;
 
 public class SmallJoinsTests
 {
-	static string SaveWith(Action<SaveGame.DataSaveDetail> set)
-	{
-		string path = TestGame.NewDataPath();
-		SaveGame.DataSaveDetail save = new SaveGame.DataSaveDetail();
-		set(save);
-		File.WriteAllText(Path.Combine(path, SaveGame.FILE_NAME), JsonUtility.ToJson(save));
-		return path;
-	}
-
 	[Fact]
 	public void FacebookAnsweringAnErrorLetsTheLoadingCompleteWithoutFirebase()
 	{
-		string path = SaveWith(save => save._isLoginFB = true);
+		string path = TestGame.SaveWith(save => save._isLoginFB = true);
 		File.WriteAllText(Path.Combine(path, "facebook.json"), "{\"id\":\"11\",\"name\":\"Ann\"}");
 		TestGame.Start(true, path);
 		Assert.Equal(SocialController.StateLogin.ERROR, FBController.Instance._stateLogin);
@@ -31,7 +22,7 @@ public class SmallJoinsTests
 	public void CoinPackDailyOfferCountsDownOnItsPanelThenThePanelGoes()
 	{
 		DateTime end = DateTime.Now.AddSeconds(2);
-		TestGame.Start(false, SaveWith(save =>
+		TestGame.Start(false, TestGame.SaveWith(save =>
 		{
 			save._dailyFlow._enable = true;
 			save._dailyFlow._typePromo = PromotionConfig.Promotion.Coin_Pack;

@@ -1,4 +1,3 @@
-using System.IO;
 using Pine.Unity;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -39,7 +38,7 @@ public class StoreTests
 		Assert.Equal(30000, data.currentCoin);
 		Assert.Equal(50, data._star);
 		Assert.Equal("30,000", MainTopHud.Instance._strCoin.text);
-		SaveGame.DataSaveDetail saved = JsonUtility.FromJson<SaveGame.DataSaveDetail>(File.ReadAllText(SaveGame.GetPath()));
+		SaveGame.DataSaveDetail saved = TestGame.OnDisk();
 		Assert.Equal(30000, saved.currentCoin);
 		Assert.Equal(50, saved._star);
 	}

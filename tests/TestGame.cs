@@ -32,6 +32,21 @@ public static class TestGame
 		return scene;
 	}
 
+	// A save folder holding a new save as the test sets it.
+	public static string SaveWith(Action<SaveGame.DataSaveDetail> set)
+	{
+		string path = NewDataPath();
+		SaveGame.DataSaveDetail save = new SaveGame.DataSaveDetail();
+		set(save);
+		File.WriteAllText(Path.Combine(path, SaveGame.FILE_NAME), JsonUtility.ToJson(save));
+		return path;
+	}
+
+	public static SaveGame.DataSaveDetail OnDisk()
+	{
+		return JsonUtility.FromJson<SaveGame.DataSaveDetail>(File.ReadAllText(SaveGame.GetPath()));
+	}
+
 	public static void Run(Func<bool> until, int maxFrames = 3000)
 	{
 		for (int i = 0; i < maxFrames; i++)
