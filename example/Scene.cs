@@ -98,7 +98,7 @@ public class Scene
 		character._shadow = Node("Shadow", character.gameObject);
 		character._listPet = Nodes("Pet", 3, character.gameObject);
 		CoinHitCharacter coinHit = Add<CoinHitCharacter>("CoinHit");
-		coinHit._model = Node("Effect", coinHit.gameObject, false);
+		coinHit._model = Node("Effect", Node("Prefabs", coinHit.gameObject, false));
 		coinHit.timeAddCoin = 0.1f;
 		Add<AnimCharacterConfig>("AnimCharacterConfig")._listAnimChar = new AnimCharacterConfig.AnimCharacter[0];
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using UnityEngine;
@@ -42,18 +43,16 @@ public class GameplayTests
 	[Fact]
 	public void CoinEffectsAreLimitedToTwoPerWindowAndLastHalfASecond()
 	{
-		Scene scene = TestGame.Build();
-		CoinHitCharacter coins = scene.Add<CoinHitCharacter>("CoinHit");
-		coins._model = scene.Node("Effect");
-		coins.timeAddCoin = 0.1f;
+		TestGame.Build();
+		CoinHitCharacter coins = CoinHitCharacter.Instace;
 		EngineLoop.Step();
 		Thread.Sleep(150);
 		for (int i = 0; i < 3; i++)
 			coins.AddHitCoin();
 		EngineLoop.Run(28);
-		Assert.Equal(2, coins.transform.childCount);
+		Assert.Equal(2, coins.transform.Cast<Transform>().Count(t => t.gameObject.activeInHierarchy));
 		EngineLoop.Run(3);
-		Assert.Equal(0, coins.transform.childCount);
+		Assert.Equal(0, coins.transform.Cast<Transform>().Count(t => t.gameObject.activeInHierarchy));
 	}
 
 	[Fact]
