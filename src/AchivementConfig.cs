@@ -39,7 +39,8 @@ public class AchivementConfig : MonoBehaviour
             SaveGame._this.dataSaveDetail.listAchivementDetail[index].state = SaveGame.enumQuestState.PreCompete;
             GoogleService._this.ReportAchivement(design.quest_android_id, 100, (complete) =>
             {
-                SaveGame._this.dataSaveDetail.listAchivementDetail[index].state = SaveGame.enumQuestState.Complete;
+                if (complete)
+                    SaveGame._this.dataSaveDetail.listAchivementDetail[index].state = SaveGame.enumQuestState.Complete;
             });
         }
     }
@@ -63,7 +64,7 @@ public class AchivementConfig : MonoBehaviour
             {
                 if (i >= GameDesign.Instance._FileSkyDance_Challenges._Sheetachievements.totalData)
                 {
-                    i = GameDesign.Instance._FileSkyDance_Challenges._Sheetachievements.totalData - 1;
+                    break;
                 }
                 yield return new WaitForSeconds(1f);
                 Debug.Log("<== ReportAchivement " + i + " ==> 1");
@@ -75,7 +76,7 @@ public class AchivementConfig : MonoBehaviour
                 {
                     case enumTypeAchivement.time_01:
                         {
-                            percentComplete = Mathf.InverseLerp(0, design.quest_ios_value, SaveGame._this.dataSaveDetail.achivementSecondPlay * 60 * 60);
+                            percentComplete = Mathf.InverseLerp(0, design.quest_ios_value, SaveGame._this.dataSaveDetail.achivementSecondPlay / 60 / 60);
                         }
                         break;
                     case enumTypeAchivement.score_01:
@@ -115,11 +116,12 @@ public class AchivementConfig : MonoBehaviour
                     percentComplete *= 100f;
                     if (SaveGame._this.dataSaveDetail.listAchivementDetail[i]._percent < percentComplete)
                     {
-                        SaveGame._this.dataSaveDetail.listAchivementDetail[i]._percent = percentComplete;
                         int achivementIndex = i;
                         GoogleService._this.ReportAchivement(design.quest_android_id, percentComplete, (complete) =>
                         {
-                            if (percentComplete >= 100f)
+                            if (complete)
+                                SaveGame._this.dataSaveDetail.listAchivementDetail[achivementIndex]._percent = percentComplete;
+                            if (complete && percentComplete >= 100f)
                             {
                                 SaveGame._this.dataSaveDetail.listAchivementDetail[achivementIndex].state = SaveGame.enumQuestState.Complete;
                             }

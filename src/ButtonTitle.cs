@@ -22,6 +22,6 @@ public class ButtonTitle : MonoBehaviour
         colorText.a = 0.7f;
         _backgroud.color = colorBackground;
         _txt.color = colorText;
-        _txt.fontSize = 25;
+        _txt.fontSize = fontSZ;
     }
 }

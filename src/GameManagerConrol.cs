@@ -818,7 +818,7 @@ public class GameManagerConrol : MonoBehaviour
 			{
 				return;
 			}
-			if(DateTime.Now.Day > SaveGame._this.dataSaveDetail._starRule._timeNext.Day)
+			if(DateTime.Now.Date > SaveGame._this.dataSaveDetail._starRule._timeNext.Date)
 			{
 				if(!_starRuleCheck2)
 				{
@@ -1046,7 +1046,7 @@ public class GameManagerConrol : MonoBehaviour
 					}
 
 				}
-				else if(!_specialEventCheck2)
+				else if(!_specialEventCheck2 && HudController.Instance._hudWeeklyEvent!= null)
 				{
 					HudController.Instance._hudWeeklyEvent.ConfigValue();
 					_specialEventCheck2 = true;
@@ -1133,7 +1133,7 @@ public class GameManagerConrol : MonoBehaviour
 	}
 	IEnumerator DownloadIcon(Image icon, String url)  
 	{
-		WWW www = new WWW(url);
+		using WWW www = new WWW(url);
 		yield return www;
 		if(www.isDone && www.bytesDownloaded >0)
 		{

@@ -57,6 +57,7 @@ public class GoogleService : MonoBehaviour
     public void SignOut()
     {
         PlayGamesPlatform.Instance.SignOut();
+        _isAuthenticated = false;
     }
     public void ReportScore(long score, string leaderBoardId)
     {

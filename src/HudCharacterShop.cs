@@ -299,7 +299,9 @@ public class HudCharacterShop : BaseHUDScreen
         LeanTween.alphaCanvas(canvas, 0f, 0.5f).setEase(LeanTweenType.easeOutQuad);
 
         yield return new WaitForSeconds(0.5f);
-        rect.gameObject.SetActive(false);
+        // The player may have switched back to this tab while it slid out; then it stays shown.
+        if (new Component[] { _tagWorld, _tagDancer, _tagFelix, _tagBoost }[(int)_tag].gameObject != rect.gameObject)
+            rect.gameObject.SetActive(false);
     }
 
     /// <summary>

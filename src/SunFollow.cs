@@ -376,9 +376,9 @@ public class SunFollow : MonoBehaviour {
         newColor = Color.Lerp(cur.GroundColor, next.GroundColor, delta);
         RenderSettings.ambientGroundColor = newColor;
 
-        MainChar.MainLight.color = newColor;
         var dff = Mathf.Lerp(cur.MainLightIntensity, next.MainLightIntensity, delta);
         newColor = Color.Lerp(cur.MainLight, next.MainLight, delta);
+        MainChar.MainLight.color = newColor;
         MainChar.MainLight.intensity = dff;
 
         newColor = Color.Lerp(cur.FogColor, next.FogColor, delta);
@@ -623,7 +623,7 @@ public class SunFollow : MonoBehaviour {
 
     private void UpdateMoon(bool isEnableSunMoon)
     {
-        var currentPosColor = SunShadow.color;
+        var currentPosColor = MoonShadow.color;
         var newPos = transform.position;
 
         var deltaHight = MonMinHeight;

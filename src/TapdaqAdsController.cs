@@ -93,10 +93,14 @@ public class TapdaqAdsController : MonoBehaviour
         {
             AdManager.ShowInterstitial();
         }
-        else if (_onShowAdFail != null)
+        else
         {
-            // Called directly when no ad is ready. The stored callbacks stay until the next close.
-            onFail();
+            // Called directly when no ad is ready. The stored callbacks are cleared, so a later
+            // close cannot run them.
+            _onShowAdComplete   = null;
+            _onShowAdFail       = null;
+            if (onFail != null)
+                onFail();
         }
     }
 

@@ -8,6 +8,7 @@ public class TextureController : MonoBehaviour
 	public Material _skyBoxMaterial;
 	public TextureControllerParams.SkyboxSetting _skyBoxSetting;
 	public ListMaterial _platform;
+	public ListMaterial _portal;
 	public ListMaterial _decord;
 	public ListMaterial _island;
 	public ListMaterial _islandHole;

@@ -56,6 +56,7 @@ public class TextureControllerParams : ScriptableObject
         _skyBoxSetting.listSetting = new List<EnvironmentLighting>(_controller._skyBoxSetting.listSetting);
 
         _platform = cloneListMaterial(_controller._platform);
+        _portal = cloneListMaterial(_controller._portal);
         _decord = cloneListMaterial(_controller._decord);
         _island = cloneListMaterial(_controller._island);
         _islandHole = cloneListMaterial(_controller._islandHole);

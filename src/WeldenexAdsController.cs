@@ -57,7 +57,7 @@ public class WeldenexAdsController : MonoBehaviour
         Dictionary<string, string> headers = form.headers;
         headers["Content-Type"] = "application/x-www-form-urlencoded";
 
-        WWW www = new WWW(_url, form.data, headers);
+        using WWW www = new WWW(_url, form.data, headers);
 
         yield return www;
 
@@ -87,7 +87,7 @@ public class WeldenexAdsController : MonoBehaviour
     {
         StringBuilder _str_build = new StringBuilder();
 
-        Security.RandomNumberGenerator random = Security.RandomNumberGenerator.Create();
+        using Security.RandomNumberGenerator random = Security.RandomNumberGenerator.Create();
         byte[] buffer = new byte[4];
 
         char letter;
@@ -108,7 +108,7 @@ public class WeldenexAdsController : MonoBehaviour
 
     public static string GenerateSHA256String(string inputString)
     {
-        Security.SHA256 sha256 = Security.SHA256.Create();
+        using Security.SHA256 sha256 = Security.SHA256.Create();
 
         byte[] bytes = Encoding.UTF8.GetBytes(inputString);
         byte[] hash = sha256.ComputeHash(bytes);

@@ -24,6 +24,11 @@ public class AdsTests
 		TestGame.Run(() => done == 1);
 		ads.ShowAdsPopup(() => done++, () => failed++);
 		Assert.Equal(1, failed);
+		ads.TapdaqAds_GC.ShowInterstitial(() => done++, () => failed++);
+		Assert.Equal(2, failed);
+		ads.LoadVideoAds(() => timedOut++, (a, v) => { }, () => failed++);
+		TestGame.Run(() => ads.IsCloseAds());
+		Assert.Equal(1, done);
 
 		ads.LoadAdsPopup(() => timedOut++, () => done++, () => failed++);
 		EngineLoop.Run(5);
@@ -42,7 +47,12 @@ public class AdsTests
 		EngineLoop.Run(590);
 		Assert.Equal(0, timedOut);
 		TestGame.Run(() => timedOut == 1, 60);
-		Assert.Equal(1, failed);
+		Assert.Equal(2, failed);
+
+		Time.timeScale = 0;
+		ads.LoadAdsPopup(() => timedOut++, () => done++, () => failed++);
+		TestGame.Run(() => timedOut == 2, 660);
+		Assert.False(LoadingMini.Instance.gameObject.activeSelf);
 		AdManager.LoadFrames = 30;
 	}
 

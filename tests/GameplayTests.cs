@@ -35,6 +35,7 @@ public class GameplayTests
 			Assert.False(sky.Sun.activeSelf);
 			Assert.Equal(Color.Lerp(s[0].SkyColor, s[1].SkyColor, 0.5f), RenderSettings.ambientSkyColor);
 			Assert.Equal(Color.Lerp(s[0].FogColor, s[1].FogColor, 0.5f), RenderSettings.fogColor);
+			Assert.Equal(Color.Lerp(s[0].MainLight, s[1].MainLight, 0.5f), MainCharacter._this.MainLight.color);
 			Assert.False(sky._northernLight.gameObject.activeSelf);
 		}
 		Assert.Empty(EngineLoop.Errors);
@@ -135,12 +136,13 @@ public class GameplayTests
 		TextureController c = new GameObject().AddComponent<TextureController>();
 		c._map = Map.Ice_Map;
 		c._skyBoxMaterial = new Material((Shader)null);
-		c._platform = c._decord = c._island = c._islandHole = c._mountain = c._leafAlpha = new TextureController.ListMaterial { _material = c._skyBoxMaterial };
+		c._platform = c._portal = c._decord = c._island = c._islandHole = c._mountain = c._leafAlpha = new TextureController.ListMaterial { _material = c._skyBoxMaterial };
 		c._skyBoxSetting = JsonUtility.FromJson<TextureControllerParams.SkyboxSetting>(Resources.Load<TextAsset>("Design/SkyBox_Ice_Map").text);
 		TextureControllerParams asset = ScriptableObject.CreateInstance<TextureControllerParams>();
 		asset.CloneFrom(c);
 		Assert.Equal(Map.Ice_Map, asset._map);
 		Assert.Same(c._skyBoxMaterial, asset._mountain._material);
+		Assert.Same(c._skyBoxMaterial, asset._portal._material);
 		asset._skyBoxSetting.listSetting.RemoveAt(0);
 		Assert.Equal(4, c._skyBoxSetting.listSetting.Count);
 		Assert.Same(c._skyBoxSetting.listSetting[1], asset._skyBoxSetting.listSetting[0]);
@@ -169,7 +171,7 @@ public class GameplayTests
 		Assert.Equal(28, title._txt.fontSize);
 		Assert.Equal(50f / 255, title._backgroud.color.a);
 		title.Disable();
-		Assert.Equal(25, title._txt.fontSize);
+		Assert.Equal(24, title._txt.fontSize);
 		Assert.Equal(0.7f, title._txt.color.a);
 
 		UserInfo info = new UserInfo();

@@ -37,7 +37,7 @@ public class GooglePlayTests
 		Assert.True(Social.localUser.authenticated);
 		google.SignOut();
 		Assert.False(Social.localUser.authenticated);
-		Assert.True(google.IsAuthenticated());
+		Assert.False(google.IsAuthenticated());
 	}
 
 	[Fact]
@@ -60,19 +60,21 @@ public class GooglePlayTests
 		SignIn();
 		PlayGamesPlatform platform = PlayGamesPlatform.Instance;
 		SaveGame.DataSaveDetail data = SaveGame._this.dataSaveDetail;
-		AchivementConfig._this.CompleteAchivement(0);
-		Assert.Equal(SaveGame.enumQuestState.PreCompete, data.listAchivementDetail[0].state);
-		TestGame.Run(() => data.listAchivementDetail[0].state == SaveGame.enumQuestState.Complete);
-		Assert.Equal(100, platform.Progress["ach_time_01"]);
+		AchivementConfig._this.CompleteAchivement(6);
+		Assert.Equal(SaveGame.enumQuestState.PreCompete, data.listAchivementDetail[6].state);
+		TestGame.Run(() => data.listAchivementDetail[6].state == SaveGame.enumQuestState.Complete);
+		Assert.Equal(100, platform.Progress["ach_trophy_01"]);
 
-		data.achivementSecondPlay = 1;
+		data.achivementTrophyTake = 20;
+		data.achivementSecondPlay = 1800;
 		data.highScore = 500;
 		data.achivementCountPerfectJump = 20;
 		data.listAchivementDetail[3]._percent = 80;
 		data.achivementCoinCollect = 10000;
 		AchivementConfig._this.ReportAchivement();
 		EngineLoop.Run(420);
-		Assert.Equal(0, data.listAchivementDetail[0]._percent);
+		Assert.Equal(0, data.listAchivementDetail[6]._percent);
+		Assert.Equal(50, platform.Progress["ach_time_01"]);
 		Assert.Equal(50, platform.Progress["ach_score_01"]);
 		Assert.Equal(SaveGame.enumQuestState.UnLock, data.listAchivementDetail[1].state);
 		Assert.Equal(50, data.listAchivementDetail[1]._percent);

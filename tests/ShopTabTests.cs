@@ -18,7 +18,7 @@ public class ShopTabTests
 
 		SaveGame._this.dataSaveDetail._listPowerUp[2]._level = 3;
 		shop.OnClickButtonBoots();
-		Assert.Equal(new[] { 25, 25, 25, 28 }, shop._listTag.Select(t => t._txt.fontSize));
+		Assert.Equal(new[] { 24, 24, 24, 28 }, shop._listTag.Select(t => t._txt.fontSize));
 		EngineLoop.Run(20);
 		Assert.True(dancer.anchoredPosition.x < 0 && boost.anchoredPosition.x > 0);
 		Assert.Equal("3", shop._tagBoost._listUpgrade[2]._strLevel.text);
@@ -34,6 +34,13 @@ public class ShopTabTests
 		EngineLoop.Run(60);
 		Assert.True(dancer.gameObject.activeSelf);
 		Assert.Equal((0f, 300f), (dancer.anchoredPosition.x, boost.anchoredPosition.x));
+
+		shop.OnClickButtonBoots();
+		EngineLoop.Run(5);
+		shop.OnClickButtonDancer();
+		EngineLoop.Run(70);
+		Assert.True(dancer.gameObject.activeSelf && !boost.gameObject.activeSelf);
+		Assert.Equal((0f, 1f), (dancer.anchoredPosition.x, dancer.GetComponent<CanvasGroup>().alpha));
 	}
 
 	[Fact]

@@ -15,8 +15,6 @@ namespace Pine.Unity
         public TapdaqAdsController TapdaqAds_GC;
         public UnityAdsController unityAds;
 
-        float timeOut;
-
         private void Awake()
         {
             // The first instance wins. Later copies, such as one in a reloaded scene, destroy
@@ -81,9 +79,6 @@ namespace Pine.Unity
                 ShowAdsPopup(onComplete, onFail);
                 return;
             }
-            // timeOut is one shared field, so starting another wait resets the timer of any wait
-            // still running.
-            timeOut = 0;
             StartCoroutine(WatieLoadingAdsPopup(AdsTimeOut, onComplete, onFail));
         }
 
@@ -93,11 +88,12 @@ namespace Pine.Unity
             // finished hiding.
             LoadingMini.Instance.SetInLoading(0.9f);
             TapdaqAds_GC.LoadTapdagAdsPopup();
+            // Each wait keeps its own timer in unscaled time, so a paused game (Time.timeScale 0)
+            // still times out after 10 seconds.
+            float timeOut = 0;
             while (!TapdaqAds_GC.IsInterstitialReady())
             {
-                timeOut += Time.deltaTime;
-                // Uses scaled Time.deltaTime, so the 10-second limit is in game time and pauses
-                // with Time.timeScale.
+                timeOut += Time.unscaledDeltaTime;
                 if (timeOut >= 10)
                     break;
                 yield return null;
@@ -213,7 +209,6 @@ namespace Pine.Unity
                 ShowRewardVideoAds(onRewardVideoValidated, onFail);
                 return;
             }
-            timeOut = 0;
             StartCoroutine(WatieLoadingAds(AdsTimeOut, onRewardVideoValidated, onFail));
         }
 
@@ -223,9 +218,10 @@ namespace Pine.Unity
         IEnumerator WatieLoadingAds(Action AdsTimeOut, Action<float, bool> onRewardVideoValidated, Action onFail)
         {
             TapdaqAds_GC.LoadTapdagAdsVideo();
+            float timeOut = 0;
             while (!TapdaqAds_GC.IsRewardVideoReady())
             {
-                timeOut += Time.deltaTime;
+                timeOut += Time.unscaledDeltaTime;
                 if (timeOut >= 10)
                     break;
                 yield return null;
