@@ -119,9 +119,10 @@ public class AchivementConfig : MonoBehaviour
                         int achivementIndex = i;
                         GoogleService._this.ReportAchivement(design.quest_android_id, percentComplete, (complete) =>
                         {
-                            if (complete)
-                                SaveGame._this.dataSaveDetail.listAchivementDetail[achivementIndex]._percent = percentComplete;
-                            if (complete && percentComplete >= 100f)
+                            if (!complete)
+                                return;
+                            SaveGame._this.dataSaveDetail.listAchivementDetail[achivementIndex]._percent = percentComplete;
+                            if (percentComplete >= 100f)
                             {
                                 SaveGame._this.dataSaveDetail.listAchivementDetail[achivementIndex].state = SaveGame.enumQuestState.Complete;
                             }
