@@ -502,7 +502,7 @@ public class Dialog : MonoBehaviour
                 break;
             case TypeDialog.Cloud_New_Data:
                 SaveGame._this.dataSaveDetail._dataCloudStatus = 2;
-                HudManager._this.ReloadFormIClound();
+                HudManager._this.ReloadFromICloud();
                 break;
             case TypeDialog.Quit_Game:
                 Application.Quit();

@@ -432,7 +432,7 @@ public class GameManagerConrol : MonoBehaviour
 					Firebase_Analytics.Analytics_Init_Game_State(5);
 					SocialController.Instance.StarCheckTimeOut(7f);
 					//step3: sign in to firebase auththentication
-					SocialController.Instance.LoginFriebase();
+					SocialController.Instance.LoginFirebase();
 					_addState = true;
 					LoadingControl.Instance.AddStatePercent(55, true);
 					
@@ -510,7 +510,7 @@ public class GameManagerConrol : MonoBehaviour
 					{
 						if(Firebase_Storage.Instance.resultSyn == SaveGame.SynResult.ServerIsNew)
 						{
-							HudManager._this.ReloadFormIClound();
+							HudManager._this.ReloadFromICloud();
 						}
 						LoadingControl.Instance.AddStatePercent(80, true);
 						SetState(80);

@@ -19,7 +19,7 @@ public class HudManager : MonoBehaviour
 		_hudPlay.SetActive(false);
 	}
 
-	public void ReloadFormIClound()
+	public void ReloadFromICloud()
 	{
 		SaveGame._this.DataLoad();
 		MainTopHud.Instance.UpdateCoinScoreStar();

@@ -33,7 +33,7 @@ public class SocialController : MonoBehaviour
 		FBController.Instance.Login();
 	}
 
-	public void LoginFriebase()
+	public void LoginFirebase()
 	{
 		Firebase_Auth.Instance.Login(AccessToken.CurrentAccessToken.TokenString);
 	}

@@ -150,12 +150,12 @@ public class TapdaqAdsController : MonoBehaviour
         AdManager.LoadInterstitial();
     }
 
-    public void LoadTapdagAdsVideo()
+    public void LoadTapdaqAdsVideo()
     {
         AdManager.LoadRewardedVideo();
     }
 
-    public void LoadTapdagAdsPopup()
+    public void LoadTapdaqAdsPopup()
     {
         AdManager.LoadInterstitial();
     }

@@ -98,7 +98,7 @@ public class AdsTests
 		{
 			TestAds.Intance.ShowInterstitial();
 			TestAds.Intance.ShowRewardVideo();
-			AdsManagerController.Instance.TapdaqAds_GC.LoadTapdagAdsVideo();
+			AdsManagerController.Instance.TapdaqAds_GC.LoadTapdaqAdsVideo();
 			TestGame.Run(() => AdsManagerController.Instance.HasVideoAds());
 			TestAds.Intance.ShowRewardVideo();
 			TestAds.Intance.OnMessageDialogTouch();

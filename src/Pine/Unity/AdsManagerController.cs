@@ -65,7 +65,7 @@ namespace Pine.Unity
 
         public void LoadAdsPopup()
         {
-            TapdaqAds_GC.LoadTapdagAdsPopup();
+            TapdaqAds_GC.LoadTapdaqAdsPopup();
         }
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace Pine.Unity
             // The loading overlay covers the wait. The ad is shown only after the overlay has
             // finished hiding.
             LoadingMini.Instance.SetInLoading(0.9f);
-            TapdaqAds_GC.LoadTapdagAdsPopup();
+            TapdaqAds_GC.LoadTapdaqAdsPopup();
             // Each wait keeps its own timer in unscaled time, so a paused game (Time.timeScale 0)
             // still times out after 10 seconds.
             float timeOut = 0;
@@ -217,7 +217,7 @@ namespace Pine.Unity
         /// </summary>
         IEnumerator WatieLoadingAds(Action AdsTimeOut, Action<float, bool> onRewardVideoValidated, Action onFail)
         {
-            TapdaqAds_GC.LoadTapdagAdsVideo();
+            TapdaqAds_GC.LoadTapdaqAdsVideo();
             float timeOut = 0;
             while (!TapdaqAds_GC.IsRewardVideoReady())
             {
