@@ -527,11 +527,11 @@ public class Dialog : MonoBehaviour
 
         int index = (int)_obj;
         string productId = GameDesign.Instance._FileSkyDance_Shop._SheetIAP._propertyDetail[index].Store_ID;
-        Pine.Unity.IAPPurchasing._this.BuyProductID(productId, (string suscess) =>
+        Pine.Unity.IAPPurchasing._this.BuyProductID(productId, (string id) =>
         {
             HudController.Instance._ProductID = productId;
             HudController.Instance._addBuyIAP = true;
-        }, (string suscess, string reason) =>
+        }, (string id, string reason) =>
         {
             LoadingMini.Instance.SetOutLoading();
         });
@@ -550,12 +550,12 @@ public class Dialog : MonoBehaviour
         PromotionConfig.Promotion type = ((DialogOffer)_dialog)._typePromo;
         PromotionConfig.PromotionDetail des = PromotionConfig.Instance._promotionDetail[(int)type];
         int status = 0;
-        Pine.Unity.IAPPurchasing._this.BuyProductID(des._storeID, (string suscess) =>
+        Pine.Unity.IAPPurchasing._this.BuyProductID(des._storeID, (string id) =>
         {
             status = 1;
             Debug.Log("<== BuyOffer ==> Success");
             LoadingMini.Instance.SetOutLoading();
-        }, (string suscess, string reason) =>
+        }, (string id, string reason) =>
         {
             Debug.Log("<== BuyOffer ==> Fail");
             LoadingMini.Instance.SetOutLoading();
@@ -842,12 +842,12 @@ public class Dialog : MonoBehaviour
     public void OnButtonClickStar()
     {
         _numStar = 0;
-        float temp = Vector3.Distance(Input.mousePosition, _btClick.transform.GetChild(_numStar).position);
+        float minDistance = Vector3.Distance(Input.mousePosition, _btClick.transform.GetChild(_numStar).position);
         for (int i = 1; i<_btClick.transform.childCount; i++)
         {
-            if(temp > Vector3.Distance(Input.mousePosition, _btClick.transform.GetChild(i).position))
+            if(minDistance > Vector3.Distance(Input.mousePosition, _btClick.transform.GetChild(i).position))
             {
-                temp = Vector3.Distance(Input.mousePosition, _btClick.transform.GetChild(i).position);
+                minDistance = Vector3.Distance(Input.mousePosition, _btClick.transform.GetChild(i).position);
                 _numStar = i;
             }
         }

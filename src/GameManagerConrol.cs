@@ -343,7 +343,7 @@ public class GameManagerConrol : MonoBehaviour
 						_addState = true;
 
 						// start counting
-						SocialController.Instance.StarCheckTimeOut(15);
+						SocialController.Instance.StartCheckTimeOut(15);
 
 						GoogleService._this.SignInManual(delegate(bool _success){
 							if(_success)
@@ -391,7 +391,7 @@ public class GameManagerConrol : MonoBehaviour
 						if (SaveGame._this.dataSaveDetail._isLoginFB)
 						{
 							SocialController.Instance.LoginFacebook();
-							SocialController.Instance.StarCheckTimeOut(15.0f);
+							SocialController.Instance.StartCheckTimeOut(15.0f);
 							_addState = true;
 							LoadingControl.Instance.AddStatePercent(45, true);
 						}
@@ -430,7 +430,7 @@ public class GameManagerConrol : MonoBehaviour
 					_addState = false;
 					_passFirebase = 1;
 					Firebase_Analytics.Analytics_Init_Game_State(5);
-					SocialController.Instance.StarCheckTimeOut(7f);
+					SocialController.Instance.StartCheckTimeOut(7f);
 					//step3: sign in to firebase auththentication
 					SocialController.Instance.LoginFirebase();
 					_addState = true;
@@ -445,7 +445,7 @@ public class GameManagerConrol : MonoBehaviour
 					{
 						_addState = true;
 						LoadingControl.Instance.AddStatePercent(60, true);
-						SocialController.Instance.StarCheckTimeOut(7f);
+						SocialController.Instance.StartCheckTimeOut(7f);
 						Firebase_Data.Instance.CheckCreateUser(SocialController.Instance._myInfo);
 						Firebase_Data.Instance.GetFriend();
 					}
@@ -497,7 +497,7 @@ public class GameManagerConrol : MonoBehaviour
 			{
 					//step6: sysn data
 					_addState = false;
-					SocialController.Instance.StarCheckTimeOut(10f);
+					SocialController.Instance.StartCheckTimeOut(10f);
 					Firebase_Storage.Instance.SyncDataSave();
 					_addState = true; 
 					LoadingControl.Instance.AddStatePercent(75, true);
@@ -1116,7 +1116,7 @@ public class GameManagerConrol : MonoBehaviour
 		}
 	}
 
-	public void StartUpdateTimeRestSpecialEvent()
+	public void StartUpdateTimeResetSpecialEvent()
 	{
 		_resetSpecialCheck = false;
 		_timeElapsedResetSpecialEvent = 0;

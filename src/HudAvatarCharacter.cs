@@ -66,18 +66,18 @@ public class HudAvatarCharacter : MonoBehaviour
         for (int i = 0; i < _sortList.Count; i++)
         {
             GameDesign.FileSkyDance_Character.SheetCharacter.PropertyDetail propertyDetail =  GameDesign.Instance._FileSkyDance_Character._SheetCharacter._propertyDetail[_sortList[i]];
-            bool flag = false;
+            bool showAvatar = false;
             if (propertyDetail.type == 0)
             {
-                flag = true;
+                showAvatar = true;
             }
             else if (SaveGame._this.dataSaveDetail.listCharacterShop[_sortList[i]].state != 0)
             {
-                flag = true;
+                showAvatar = true;
             }
-            if (flag)
+            if (showAvatar)
             {
-                AvatarInterface avatarInterface = UnityEngine.Object.Instantiate<AvatarInterface>(_avatar);
+                AvatarInterface avatarInterface = Instantiate(_avatar);
                 avatarInterface.transform.SetParent(_rect.transform, false);
                 avatarInterface._index = _sortList[i];
                 avatarInterface._img.sprite = HudDancer.Instance.SetSpriteAvatar(avatarInterface._index, SaveGame._this.GetSkinCharacterPlaying(avatarInterface._index));
@@ -153,8 +153,8 @@ public class HudAvatarCharacter : MonoBehaviour
 
     private void LateUpdate()
     {
-        float num = (float)Screen.width / 2f;
-        float num2 = 60f;
+        float centerX = Screen.width / 2f;
+        float range = 60f;
         for (int i = 0; i < _listAvatar.Count; i++)
         {
             if (_listAvatar[i]._rectTransform == null)
@@ -165,35 +165,35 @@ public class HudAvatarCharacter : MonoBehaviour
             {
                 _listAvatar[i]._layoutElement = _listAvatar[i].GetComponent<LayoutElement>();
             }
-            float num3 = Mathf.Abs(num - GetWorldCornersX(_listAvatar[i]._rectTransform));
-            float num4 = (num2 - num3) / num2;
-            float num5 = 0.7f + 0.3f * num4;
-            if (num5 < 0.7f)
+            float distance = Mathf.Abs(centerX - GetWorldCornersX(_listAvatar[i]._rectTransform));
+            float closeness = (range - distance) / range;
+            float scale = 0.7f + 0.3f * closeness;
+            if (scale < 0.7f)
             {
-                num5 = 0.7f;
+                scale = 0.7f;
             }
-            else if (num5 > 1f)
+            else if (scale > 1f)
             {
-                num5 = 1f;
+                scale = 1f;
             }
-            float num6 = _min + 10f * num4;
-            if (num6 < _min)
+            float width = _min + 10f * closeness;
+            if (width < _min)
             {
-                num6 = _min;
+                width = _min;
             }
-            else if (num6 > _max)
+            else if (width > _max)
             {
-                num6 = _max;
+                width = _max;
             }
-            _listAvatar[i]._layoutElement.preferredWidth = num6;
-            _listAvatar[i].transform.localScale = new Vector3(num5, num5);
+            _listAvatar[i]._layoutElement.preferredWidth = width;
+            _listAvatar[i].transform.localScale = new Vector3(scale, scale);
         }
     }
 
-    private float GetWorldCornersX(RectTransform obj)
+    private float GetWorldCornersX(RectTransform rect)
     {
-        Vector3[] array = new Vector3[4];
-        obj.GetWorldCorners(array);
-        return array[0].x;
+        Vector3[] corners = new Vector3[4];
+        rect.GetWorldCorners(corners);
+        return corners[0].x;
     }
 }

@@ -142,7 +142,7 @@ public class HudCharacterShop : BaseHUDScreen
     /// <param name="tag">Tag.</param>
     public void SwitchTag(HudCharacterShop.Tag tag, bool playEffect)
     {
-        Tag tag2 = _tag;
+        Tag previousTag = _tag;
         _tag = tag;
         for (int i = 0; i < _listTag.Length; i++)
         {
@@ -151,23 +151,20 @@ public class HudCharacterShop : BaseHUDScreen
         _listTag[(int)_tag].Enable(28);
         if (playEffect)
         {
-            if (tag2 == _tag)
+            if (previousTag == _tag)
             {
                 return;
             }
             DirecMove direcMove = DirecMove.Left_To_Right;
-            DirecMove direcMove2 = DirecMove.Left_To_Right;
-            if (_tag < tag2)
+            if (_tag < previousTag)
             {
                 direcMove = DirecMove.Left_To_Right;
-                direcMove2 = DirecMove.Left_To_Right;
             }
             else
             {
                 direcMove = DirecMove.Right_To_Left;
-                direcMove2 = DirecMove.Right_To_Left;
             }
-            switch (tag2)
+            switch (previousTag)
             {
                 case HudCharacterShop.Tag.World:
                     StartCoroutine(PlayOut(_tagWorld.GetComponent<RectTransform>(), _tagWorld.GetComponent<CanvasGroup>(), direcMove));
@@ -185,16 +182,16 @@ public class HudCharacterShop : BaseHUDScreen
             switch (_tag)
             {
                 case HudCharacterShop.Tag.World:
-                    StartCoroutine(PlayIn(_tagWorld.GetComponent<RectTransform>(), _tagWorld.GetComponent<CanvasGroup>(), direcMove2));
+                    StartCoroutine(PlayIn(_tagWorld.GetComponent<RectTransform>(), _tagWorld.GetComponent<CanvasGroup>(), direcMove));
                     break;
                 case HudCharacterShop.Tag.Dancer:
-                    StartCoroutine(PlayIn(_tagDancer.GetComponent<RectTransform>(), _tagDancer.GetComponent<CanvasGroup>(), direcMove2));
+                    StartCoroutine(PlayIn(_tagDancer.GetComponent<RectTransform>(), _tagDancer.GetComponent<CanvasGroup>(), direcMove));
                     break;
                 case HudCharacterShop.Tag.Felix:
-                    StartCoroutine(PlayIn(_tagFelix.GetComponent<RectTransform>(), _tagFelix.GetComponent<CanvasGroup>(), direcMove2));
+                    StartCoroutine(PlayIn(_tagFelix.GetComponent<RectTransform>(), _tagFelix.GetComponent<CanvasGroup>(), direcMove));
                     break;
                 case HudCharacterShop.Tag.Boost:
-                    StartCoroutine(PlayIn(_tagBoost.GetComponent<RectTransform>(), _tagBoost.GetComponent<CanvasGroup>(), direcMove2));
+                    StartCoroutine(PlayIn(_tagBoost.GetComponent<RectTransform>(), _tagBoost.GetComponent<CanvasGroup>(), direcMove));
                     break;
             }
         }

@@ -252,7 +252,7 @@ public class SaveGame : MonoBehaviour
 		game.StartUpdateSaveOff();
 		game.StartUpdateSpecialOffer();
 		game.StartUpdateTimeSpecialEvent();
-		game.StartUpdateTimeRestSpecialEvent();
+		game.StartUpdateTimeResetSpecialEvent();
 		game.StartUpdateDailyReward();
 		game.StartUpdateVip14();
 	}

@@ -17,7 +17,7 @@ public class SocialController : MonoBehaviour
 		Instance = this;
 	}
 
-	public void StarCheckTimeOut(float time)
+	public void StartCheckTimeOut(float time)
 	{
 		_timeOut = Time.time + time;
 	}

@@ -376,10 +376,10 @@ public class SunFollow : MonoBehaviour {
         newColor = Color.Lerp(cur.GroundColor, next.GroundColor, delta);
         RenderSettings.ambientGroundColor = newColor;
 
-        var dff = Mathf.Lerp(cur.MainLightIntensity, next.MainLightIntensity, delta);
+        var newValue = Mathf.Lerp(cur.MainLightIntensity, next.MainLightIntensity, delta);
         newColor = Color.Lerp(cur.MainLight, next.MainLight, delta);
         MainChar.MainLight.color = newColor;
-        MainChar.MainLight.intensity = dff;
+        MainChar.MainLight.intensity = newValue;
 
         newColor = Color.Lerp(cur.FogColor, next.FogColor, delta);
         RenderSettings.fogColor = newColor;
@@ -389,8 +389,8 @@ public class SunFollow : MonoBehaviour {
         newColor = Color.Lerp(cur.SkyboxTintColor, next.SkyboxTintColor, delta);
         RenderSettings.skybox.SetColor("_Tint", newColor);
 
-        dff = Mathf.Lerp(cur.SkyBoxExposure, next.SkyBoxExposure, delta);
-        RenderSettings.skybox.SetFloat("_Exposure", dff);
+        newValue = Mathf.Lerp(cur.SkyBoxExposure, next.SkyBoxExposure, delta);
+        RenderSettings.skybox.SetFloat("_Exposure", newValue);
 
         newColor = Color.Lerp(cur.SunColor, next.SunColor, delta);
         SunMaterial.SetColor("_TintColor", newColor);
@@ -623,7 +623,7 @@ public class SunFollow : MonoBehaviour {
 
     private void UpdateMoon(bool isEnableSunMoon)
     {
-        var currentPosColor = MoonShadow.color;
+        var currentColor = MoonShadow.color;
         var newPos = transform.position;
 
         var deltaHight = MonMinHeight;
@@ -695,14 +695,14 @@ public class SunFollow : MonoBehaviour {
 				timeAdd = 0f;
 				AddEffectMoonGL();
 			}
-            currentPosColor.a = deltaAlph * MoonShadowBaseAlpha;
+            currentColor.a = deltaAlph * MoonShadowBaseAlpha;
 			alphaEffect = deltaAlphEffect * MoonGLBaseAlpha;
         }
         else
         {
-            currentPosColor.a = 0;
+            currentColor.a = 0;
         }
-        MoonShadow.color = currentPosColor;
+        MoonShadow.color = currentColor;
 		UpdateEffectMoonGL(alphaEffect);
 
 

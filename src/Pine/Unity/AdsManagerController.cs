@@ -79,10 +79,10 @@ namespace Pine.Unity
                 ShowAdsPopup(onComplete, onFail);
                 return;
             }
-            StartCoroutine(WatieLoadingAdsPopup(AdsTimeOut, onComplete, onFail));
+            StartCoroutine(WaitLoadingAdsPopup(AdsTimeOut, onComplete, onFail));
         }
 
-        IEnumerator WatieLoadingAdsPopup(Action AdsTimeOut, Action onComplete, Action onFail)
+        IEnumerator WaitLoadingAdsPopup(Action AdsTimeOut, Action onComplete, Action onFail)
         {
             // The loading overlay covers the wait. The ad is shown only after the overlay has
             // finished hiding.
@@ -209,13 +209,13 @@ namespace Pine.Unity
                 ShowRewardVideoAds(onRewardVideoValidated, onFail);
                 return;
             }
-            StartCoroutine(WatieLoadingAds(AdsTimeOut, onRewardVideoValidated, onFail));
+            StartCoroutine(WaitLoadingAds(AdsTimeOut, onRewardVideoValidated, onFail));
         }
 
         /// <summary>
         /// Same 10-second wait as the interstitial path, but without the loading overlay.
         /// </summary>
-        IEnumerator WatieLoadingAds(Action AdsTimeOut, Action<float, bool> onRewardVideoValidated, Action onFail)
+        IEnumerator WaitLoadingAds(Action AdsTimeOut, Action<float, bool> onRewardVideoValidated, Action onFail)
         {
             TapdaqAds_GC.LoadTapdaqAdsVideo();
             float timeOut = 0;
