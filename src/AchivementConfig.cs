@@ -28,12 +28,7 @@ public class AchivementConfig : MonoBehaviour
     }
     public void CompleteAchivement(int index)
     {
-        bool isLoginGooglePlay = false;
         if (GoogleService._this.IsAuthenticated())
-        {
-            isLoginGooglePlay = true;
-        }
-        if (isLoginGooglePlay)
         {
             GameDesign.FileSkyDance_Challenges.Sheetachievements.PropertyDetail design = GameDesign.Instance._FileSkyDance_Challenges._Sheetachievements._propertyDetail[index];
             SaveGame._this.dataSaveDetail.listAchivementDetail[index].state = SaveGame.enumQuestState.PreCompete;
@@ -46,12 +41,7 @@ public class AchivementConfig : MonoBehaviour
     }
     public void ReportAchivement()
     {
-        bool isLoginGooglePlay = false;
         if (GoogleService._this.IsAuthenticated())
-        {
-            isLoginGooglePlay = true;
-        }
-        if (isLoginGooglePlay)
         {
             StartCoroutine(PlayReportAchivement());
         }

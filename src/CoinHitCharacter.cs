@@ -71,7 +71,7 @@ public class CoinHitCharacter : MonoBehaviour
         {
             AddTime();
             CoinHit _hit = new CoinHit();
-            _hit._effect = Instantiate(_model) as GameObject;
+            _hit._effect = Instantiate(_model);
             // A unique index lets PlayEffect find its own entry after earlier entries were
             // removed.
             _hit._index = _currentIndex;

@@ -1,5 +1,4 @@
 using System;
-using System.Text;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -486,9 +485,7 @@ public class Dialog : MonoBehaviour
                 Application.OpenURL("itms-apps://itunes.apple.com/app/idYOUR_APP_ID?mt=8");
                 if (SaveGame._this.dataSaveDetail.RatingState >= 0)
                 {
-                    StringBuilder myStore = new StringBuilder();
-                    myStore.AppendFormat("market://details?id={0}", Application.identifier);
-                    Application.OpenURL(myStore.ToString());
+                    Application.OpenURL("market://details?id=" + Application.identifier);
                     HudController.Instance._varLike._state = 1;
                 }
                 break;

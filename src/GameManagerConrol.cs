@@ -859,7 +859,7 @@ public class GameManagerConrol : MonoBehaviour
 					if(HudController.Instance.GetLastScreenStatus() == HudController.ScreenStatus._MAINMENU && 
 						HudController.Instance._hudWeeklySaveOff!= null )
 					{
-						Destroy(((MonoBehaviour)HudController.Instance._hudWeeklySaveOff).gameObject);
+						Destroy(HudController.Instance._hudWeeklySaveOff.gameObject);
 						HudController.Instance._hudWeeklySaveOff = null;
 					}
 					_mustSaveDataGame = true;
@@ -1038,7 +1038,7 @@ public class GameManagerConrol : MonoBehaviour
 						if(HudController.Instance.GetLastScreenStatus() == HudController.ScreenStatus._MAINMENU && 
 							HudController.Instance._hudWeeklyEvent!= null ) 
 						{
-							Destroy(((MonoBehaviour)HudController.Instance._hudWeeklyEvent).gameObject);
+							Destroy(HudController.Instance._hudWeeklyEvent.gameObject);
 							HudController.Instance._hudWeeklyEvent = null;
 						}
 						_mustSaveDataGame = true;

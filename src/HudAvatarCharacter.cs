@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Text;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
@@ -146,9 +145,7 @@ public class HudAvatarCharacter : MonoBehaviour
     /// <param name="list">List.</param>
     public static Sprite SetSpriteAvatar(int indexChar, int indexSkin, SpriteAtlas list)
     {
-        StringBuilder stringBuilder = new StringBuilder();
-        stringBuilder.AppendFormat(MainCharacter.GetNameAvatar(indexChar, indexSkin));
-        return list.GetSprite(stringBuilder.ToString());
+        return list.GetSprite(MainCharacter.GetNameAvatar(indexChar, indexSkin));
     }
 
     private void LateUpdate()

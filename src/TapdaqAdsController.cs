@@ -80,8 +80,7 @@ public class TapdaqAdsController : MonoBehaviour
 
     public bool IsInterstitialReady()
     {
-        bool isReady = AdManager.IsInterstitialReady();
-        return isReady;
+        return AdManager.IsInterstitialReady();
     }
 
     public void ShowInterstitial(Action onComplete, Action onFail)
@@ -106,8 +105,7 @@ public class TapdaqAdsController : MonoBehaviour
 
     public bool IsRewardVideoReady()
     {
-        bool isReady = AdManager.IsRewardedVideoReady();
-        return isReady;
+        return AdManager.IsRewardedVideoReady();
     }
 
     public void ShowRewardVideo(Action<float, bool> onRewardVideoValidated)

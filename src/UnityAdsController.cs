@@ -20,10 +20,6 @@ public class UnityAdsController : MonoBehaviour
         {
             GoogleID = "YOUR_GOOGLE_GAME_ID";
         }
-
-        string id=string.Empty;
-
-        id = GoogleID;
     }
 
 }

@@ -69,8 +69,6 @@ public class WeldenexAdsController : MonoBehaviour
             }
             else
             {
-                var header = www.responseHeaders;
-
                 // JsonUtility fills only public fields whose names match AdsInfo. Other keys are
                 // ignored.
                 AdsInfo _json = JsonUtility.FromJson<AdsInfo>(www.text);
