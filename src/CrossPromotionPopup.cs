@@ -162,14 +162,14 @@ public class CrossPromotionPopup : MonoBehaviour
             var appId = defaultStoreUrlList.Split(',');
 
             List<string> availableAppId = new List<string>(appId.Length);
-            List<int> indexOfInstallApp = new List<int>(appId.Length);
+            List<int> indexOfAvailableApp = new List<int>(appId.Length);
 
             for (int i = 0; i < appId.Length; i++)
             {
                 if (!IsAppInstalled(appId[i]))
                 {
                     availableAppId.Add(appId[i]);
-                    indexOfInstallApp.Add(i);
+                    indexOfAvailableApp.Add(i);
                 }
             }
 
@@ -184,7 +184,7 @@ public class CrossPromotionPopup : MonoBehaviour
             index           = UnityEngine.Random.RandomRange(0, availableAppId.Count);
             // Position in the full list, not among available games, so sprites stay matched to
             // their game. For "a,b,c" with a installed, picking c gives 2.
-            _value          = indexOfInstallApp[index];
+            _value          = indexOfAvailableApp[index];
             androidStoreUrl = availableAppId[index];
         }
 
@@ -219,14 +219,14 @@ public class CrossPromotionPopup : MonoBehaviour
                 var appId = storeUrlList.Split(',');
 
                 List<string> availableAppId = new List<string>(appId.Length);
-                List<int> indexOfInstallApp = new List<int>(appId.Length);
+                List<int> indexOfAvailableApp = new List<int>(appId.Length);
 
                 for (int i = 0; i < appId.Length; i++)
                 {
                     if (!IsAppInstalled(appId[i]))
                     {
                         availableAppId.Add(appId[i]);
-                        indexOfInstallApp.Add(i);
+                        indexOfAvailableApp.Add(i);
                     }
                 }
 
@@ -239,7 +239,7 @@ public class CrossPromotionPopup : MonoBehaviour
                 }
 
                 int index = UnityEngine.Random.Range(0, availableAppId.Count);
-                int value = indexOfInstallApp[index];
+                int value = indexOfAvailableApp[index];
                 androidStoreUrl = availableAppId[index];
 
                 //Random image

@@ -487,13 +487,13 @@ public class SunFollow : MonoBehaviour {
             
             float right = DeltaXFor1Turn;
 
-            bool check = false;
+            bool turnEnded = false;
             if (Mathf.Abs(_targetAngle - cur_angle) <= 0.1f)
             {
                 delta = 1;
                 _baseAngle = _targetAngle;
                 _state = 0; //idle
-                check = true;
+                turnEnded = true;
             }
 
             if (_currentTypeTurn == PathModelCurve.enumTypeTurn.TurnLeft)
@@ -505,7 +505,7 @@ public class SunFollow : MonoBehaviour {
                 right = -right * delta;
             }
             newOffsetRight = newOffsetRight + right;
-            if (check)
+            if (turnEnded)
             {
                 _offsetRight += right;
                 if (_offsetRight >= DeltaXEndScreen)
